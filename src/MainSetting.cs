@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MainSetting : MonoBehaviour {
+
+	public static int nowScene = 4; //Login
+
+	public static MainSetting s_instance;
+	public Panel_Loading _Loading;
+	public Panel_Menu _Menu;
+	public OpenNewScene OPScene;
+
+	public LeaguesSelectPanel leaguesSelectPanel;
+
+	void Awake () {
+		
+		s_instance = this;
+		DontDestroyOnLoad (this.gameObject);
+	}
+
+	// Use this for initialization
+	void Start () {
+		Debug.Log(GlobalInfo.AppToken);
+	}
+
+	//-------------------------------------------------------------
+	public void SetMenu(bool _set)
+	{
+		_Menu.gameObject.SetActive(_set);
+	}
+
+	public void SetLoading(bool _set)
+	{
+		_Loading.gameObject.SetActive (_set);
+	}
+
+	public void SwitchPage(int _page){
+
+		if (nowScene == _page) {
+
+			return;
+		}
+
+		nowScene = _page;
+
+		switch ((Page)_page) {
+
+		case Page.game:
+			SceneManager.LoadScene ("SceneGame");
+			_Menu.Init (0);
+			break;
+		case Page.video:
+			SceneManager.LoadScene ("SceneVideo");
+			_Menu.Init (1);
+			break;
+		case Page.news:
+			SceneManager.LoadScene ("SceneNews");
+			_Menu.Init (2);
+			break;
+		case Page.member:
+			if (DataCenter.s_instance._logintype == LoginType.Guest) {
+				DialogWindow.Instance.OpenLogin ();
+				return;
+			}
+			SceneManager.LoadScene ("SceneMember");
+			_Menu.Init (3);
+			break;
+		case Page.login:
+			SceneManager.LoadScene ("SceneLogin");
+			SetMenu (false);
+			break;
+		}
+	}
+
+
+}

@@ -1,0 +1,63 @@
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UniRx;
+using UniRx.Triggers;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tracks the stack of open top pages so the back key closes the newest one.
+/// </summary>
+public class MobileTopEscape : MonoBehaviour
+{
+    public static MobileTopEscape s_instance;
+
+    public List<CutAnimation> nowTopPage = new List<CutAnimation>();
+    private bool waitAni = false;
+    private void Awake()
+    {
+        s_instance = this;
+    }
+    private void FixedUpdate()
+    {
+        // The key is ignored while loading, during the 0.5 s wait, and when the stack is empty.
+        if (Input.GetKeyDown(KeyCode.Escape) && !MainSetting.s_instance._Loading.gameObject.activeSelf && !waitAni && nowTopPage.Count > 0)
+        {
+            int _nowCut = nowTopPage.Count - 1;
+            nowTopPage[_nowCut].OnAnimation(0, nowTopPage[_nowCut].GetComponent<RectTransform>());
+            // The bottom page is closed but stays in the list, so the count never drops to zero
+            // here.
+            if (_nowCut > 0)
+            {
+                nowTopPage.RemoveAt(_nowCut);
+            }
+            StartCoroutine(WaitForAnimation());
+        }
+    }
+
+    private IEnumerator WaitForAnimation()
+    {
+        waitAni = true;
+        // Further back presses are blocked for 0.5 s.
+        yield return new WaitForSeconds(0.5f);
+        if (nowTopPage.Count <= 0)
+        {
+            MainSetting.s_instance.SetMenu(true);
+        }
+        waitAni = false;
+    }
+
+    public void SetNowTopPage(CutAnimation _cut)
+    {
+        nowTopPage.Add(_cut);
+    }
+
+    /// <summary>
+    /// Removes the newest page, so the list must not be empty.
+    /// </summary>
+    public void CancelTopPage()
+    {
+        nowTopPage.RemoveAt(nowTopPage.Count - 1);
+    }
+}

@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Panel_TeamDetail : MonoBehaviour
+{
+	public CutAnimation _Cut;
+
+	public Button BtnBack;
+
+	public Button BtnMoreDetail;
+
+	public TeamSimple teamSimple;
+
+	public TeamMember teamMember;
+
+	public TeamVSRecord teamVSRecord;
+
+	public TeamData teamData;
+
+	public List<PlayerData> PlayerDataList = new List<PlayerData>();
+
+	private Sprite imgTeam;
+
+	private Sprite imgLeague;
+
+	private void Start()
+	{
+		BtnBack.OnClickAsObservable().Subscribe(delegate
+		{
+			OnClose();
+		}).AddTo(base.gameObject);
+		BtnMoreDetail.OnClickAsObservable().Subscribe(delegate
+		{
+			Panel_Game.s_instance.gameData.Setup(teamData);
+		}).AddTo(base.gameObject);
+	}
+
+	public void Init(int teamId, Sprite _imgTeam, Sprite _imgLeague)
+	{
+		base.gameObject.SetActive(value: true);
+		imgTeam = _imgTeam;
+		imgLeague = _imgLeague;
+		// Reopening the same team reuses the loaded data and skips all requests, only replaying
+		// the slide-in.
+		if (teamData != null && teamData.id == teamId)
+		{
+			MainSetting.s_instance.SetMenu(value: false);
+			_Cut.OnAnimation(1, GetComponent<RectTransform>());
+			return;
+		}
+		// A new TeamData holding only the id stands until the response arrives, so a failed
+		// request leaves the cache keyed to this id.
+		teamData = new TeamData();
+		teamData.id = teamId;
+		GameGetTeam();
+	}
+
+	public void GameGetTeam()
+	{
+		MainSetting.s_instance.SetLoading(value: true);
+		TeamRequestData requestData = new TeamRequestData
+		{
+			teamId = teamData.id
+		};
+		evviRixAPI.s_instance.GameGetTeam(requestData, GetTeamResult);
+	}
+
+	public void GetTeamResult(string result)
+	{
+		JSONObject jSONObject = new JSONObject(result);
+		// Every field is read with GetField on the first element; a field absent from the response
+		// makes the read fail.
+		teamData = new TeamData();
+		teamData.id = (int)jSONObject[0].GetField("id").n;
+		teamData.leagueId = (int)jSONObject[0].GetField("leagueId").n;
+		teamData.leagueName = jSONObject[0].GetField("leagueName").str;
+		teamData.code = jSONObject[0].GetField("code").str;
+		teamData.name = jSONObject[0].GetField("name").str;
+		teamData.countryId = (int)jSONObject[0].GetField("countryId").n;
+		teamData.countryName = jSONObject[0].GetField("countryName").str;
+		teamData.countryFlagUrl = jSONObject[0].GetField("countryFlagUrl").str;
+		teamData.globalRanking = (int)jSONObject[0].GetField("globalRanking").n;
+		teamData.regionRanking = (int)jSONObject[0].GetField("regionRanking").n;
+		teamData.lastWins = (int)jSONObject[0].GetField("lastWins").n;
+		teamData.lastLoss = (int)jSONObject[0].GetField("lastLoss").n;
+		teamData.winLoss = (float)jSONObject[0].GetField("winLoss").n;
+		teamData.firstBlood = (float)jSONObject[0].GetField("fb").n;
+		teamData.firstTurrent = (float)jSONObject[0].GetField("ft").n;
+		teamData.firstDragon = (float)jSONObject[0].GetField("fd").n;
+		teamData.firstBaron = (float)jSONObject[0].GetField("fbaron").n;
+		teamData.firstHerald = (float)jSONObject[0].GetField("fh").n;
+		teamData.towerDiff = (float)jSONObject[0].GetField("towerDiffAt20").n;
+		teamData.dragonDiff = (float)jSONObject[0].GetField("dragonAt20").n;
+		teamData.goldDiff = (float)jSONObject[0].GetField("goldDiffAt25").n;
+		teamSimple.Setup(teamData, imgTeam, imgLeague);
+		// Loading is cleared here while the player and match requests are still pending; the match
+		// callback clears it again and opens the panel.
+		MainSetting.s_instance.SetLoading(value: false);
+		// Players and matches are requested in parallel; the panel slides in from the match
+		// callback whatever the order of replies.
+		GetPlayer();
+		GetTeamMatch();
+	}
+
+	public void GetPlayer()
+	{
+		PlayerRequestData requestData = new PlayerRequestData
+		{
+			teamId = teamData.id
+		};
+		evviRixAPI.s_instance.GameGetPlayer(requestData, GetPlayerResult);
+	}
+
+	public void GetPlayerResult(string result)
+	{
+		// The list is replaced, not appended, so each team shows only its own players.
+		PlayerDataList = new List<PlayerData>();
+		JSONObject jSONObject = new JSONObject(result);
+		foreach (JSONObject list in jSONObject.list)
+		{
+			PlayerData playerData = new PlayerData();
+			playerData.id = (int)list.GetField("id").n;
+			playerData.playerName = list.GetField("playerName").str;
+			playerData.playerImageUrl = list.GetField("playerImageUrl").str;
+			playerData.roleId = (int)list.GetField("roleId").n;
+			playerData.roleName = list.GetField("roleName").str;
+			playerData.roleNameEn = list.GetField("roleNameEn").str;
+			playerData.leagueId = (int)list.GetField("leagueId").n;
+			playerData.leagueName = list.GetField("leagueName").str;
+			playerData.countryId = (int)list.GetField("countryId").n;
+			playerData.countryName = list.GetField("countryName").str;
+			playerData.countryFlagUrl = list.GetField("countryFlagUrl").str;
+			playerData.teamId = (int)list.GetField("teamId").n;
+			playerData.teamName = list.GetField("teamName").str;
+			playerData.teamLogoUrl = list.GetField("teamLogoUrl").str;
+			playerData.globalRanking = (int)list.GetField("globalRanking").n;
+			playerData.regionRanking = (int)list.GetField("regionRanking").n;
+			playerData.winLoss = (float)list.GetField("winLoss").n;
+			playerData.avgKillParticipation = (float)list.GetField("avgKillParticipation").n;
+			playerData.cs15Min = (float)list.GetField("cs15Min").n;
+			playerData.carry = (float)list.GetField("carry").n;
+			PlayerDataList.Add(playerData);
+		}
+		teamMember.Setup(PlayerDataList);
+	}
+
+	public void GetTeamMatch()
+	{
+		// Requests this team's finished matches with an exact team id, 20 on the first page only.
+		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
+		allMatchesRequestData.onlyUpcoming = false;
+		allMatchesRequestData.onlyFinished = true;
+		allMatchesRequestData.onlySubscribed = false;
+		allMatchesRequestData.matchResults = false;
+		allMatchesRequestData.direction = "0";
+		allMatchesRequestData.teamIdExact = true;
+		allMatchesRequestData.teamId = teamData.id;
+		AllMatchesRequestData requestData = allMatchesRequestData;
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, includeTotalCount: true, 1, GetTeamMatchesResult);
+	}
+
+	private void GetTeamMatchesResult(JSONObject result)
+	{
+		teamVSRecord.Setup(DataCenter.s_instance.ParseTeamMatchesResult(result.GetField("data"), APIType.GAME_GET_ALL_MATCH));
+		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetMenu(value: false);
+		_Cut.OnAnimation(1, GetComponent<RectTransform>());
+	}
+
+	public void OnClose()
+	{
+		_Cut.OnAnimation(0, GetComponent<RectTransform>());
+	}
+}

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Panel_TeamMemberDetail : MonoBehaviour
+{
+	public CutAnimation _Cut;
+
+	public Button BtnBack;
+
+	public HeroGrid heroGrid;
+
+	public TeamMemberGridItem teamMemberItem;
+
+	private PlayerData playerData;
+
+	public Button btnMoreInfo;
+
+	public GameObject moreInfo;
+
+	public HeroDetail heroDetail;
+
+	public Image[] imgBars;
+
+	public List<HerosData> HerosDataList = new List<HerosData>();
+
+	private void Start()
+	{
+		BtnBack.OnClickAsObservable().Subscribe(delegate
+		{
+			OnClose();
+		}).AddTo(base.gameObject);
+		btnMoreInfo.OnClickAsObservable().Subscribe(delegate
+		{
+			moreInfo.SetActive(value: true);
+		}).AddTo(base.gameObject);
+	}
+
+	public void Init(PlayerData data)
+	{
+		base.gameObject.SetActive(value: true);
+		moreInfo.SetActive(value: false);
+		playerData = data;
+		teamMemberItem.Setup(playerData);
+		heroDetail.Clear();
+		// Loading is shown until the hero response arrives, which is also when the panel slides
+		// in.
+		GetPlayerHero();
+	}
+
+	public void GetPlayerHero()
+	{
+		MainSetting.s_instance.SetLoading(value: true);
+		// Passes the player id, null and page 1; only the first page of heroes is requested.
+		evviRixAPI.s_instance.GameGetPlayerHero(playerData.id, null, 1, GetPlayerHeroResult);
+	}
+
+	public void GetPlayerHeroResult(string result)
+	{
+		HerosDataList = new List<HerosData>();
+		JSONObject jSONObject = new JSONObject(result);
+		foreach (JSONObject list in jSONObject.list)
+		{
+			HerosData herosData = new HerosData();
+			herosData.playerId = (int)list.GetField("playerId").n;
+			herosData.playerName = list.GetField("playerName").str;
+			herosData.heroId = (int)list.GetField("heroId").n;
+			herosData.heroName = list.GetField("heroName").str;
+			herosData.heroImageUrl = list.GetField("heroImageUrl").str;
+			herosData.usageCount = (int)list.GetField("usageCount").n;
+			herosData.winRate = (float)list.GetField("winRate").n;
+			herosData.kda = (float)list.GetField("kda").n;
+			herosData.kill = (int)list.GetField("kill").n;
+			herosData.death = (int)list.GetField("death").n;
+			herosData.assist = (int)list.GetField("assist").n;
+			herosData.cs15Min = (float)list.GetField("cs15Min").n;
+			herosData.carry = (float)list.GetField("carry").n;
+			herosData.troll = (float)list.GetField("troll").n;
+			herosData.feed = (float)list.GetField("feed").n;
+			HerosDataList.Add(herosData);
+		}
+		// The grid is filled from the whole list before the first hero is shown in the detail
+		// view.
+		heroGrid.Setup(HerosDataList);
+		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetMenu(value: false);
+		_Cut.OnAnimation(1, GetComponent<RectTransform>());
+		// Assumes at least one hero; an empty response makes the index 0 read fail after the panel
+		// has already opened.
+		heroDetail.Setup(HerosDataList[0], null);
+	}
+
+	public void OnClose()
+	{
+		_Cut.OnAnimation(0, GetComponent<RectTransform>());
+	}
+
+	public void SetBars()
+	{
+		Image[] array = imgBars;
+		foreach (Image image in array)
+		{
+			image.transform.localScale = Vector3.one;
+			// Each bar ends at a random Y scale between 6 and 24, reached in one second after
+			// being reset to 1.
+			float endValue = Random.Range(2f, 8f) * 3f;
+			image.transform.DOScaleY(endValue, 1f);
+		}
+	}
+}
