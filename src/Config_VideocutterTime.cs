@@ -89,6 +89,17 @@ public enum LoginType:int{
     Member=1
 }
 
+/// <summary>
+/// The five scenes that MainSetting.SwitchPage moves between.
+/// </summary>
+public enum Page:int{
+    game=0,
+    video=1,
+    news=2,
+    member=3,
+    login=4
+}
+
 public enum PlayerItemType:int{
     Normal=0,
     Single=1

@@ -707,7 +707,7 @@ public class DataCenter : MonoBehaviour
     /// </summary>
     public void TeamOnSubscriptionResult(string fennoliaId, TeamItemType type)
     {
-        if (type == TeamItemType.Watch)
+        if (type == TeamItemType.UpcomeList)
         {
             Panel_Game.s_instance.gameWatch._Filler.RefreshSubscription(fennoliaId);
         }

@@ -62,7 +62,7 @@ public class DialogWindow : MonoBehaviour
         btnBackLogin.OnClickAsObservable().Subscribe(_ =>
         {
             DataCenter.s_instance.UserClear();
-            MainSetting.s_instance.SwitchPage((int)ePageID.LoginPage);
+            MainSetting.s_instance.SwitchPage((int)Page.login);
             gameObject.SetActive(false);
         }).AddTo(btnBackLogin.gameObject);
 

@@ -212,7 +212,7 @@ public class Gamble_Set : MonoBehaviour
 
 			// Each coin row shows the winnings for the selected choice, using canWin indexed by
 			// the zero-based choice.
-			script.Init(data.coins , data.canWin[selected] , 0 );
+			script.Init(data.coins , data.canWin[selected] , 0, string.Empty, string.Empty );
 
 			script.txtLimit.text = string.Empty;
 			// The first row is the minimum and the last is the maximum; with a single coin entry

@@ -22,7 +22,7 @@ public class GameDetailComment : MonoBehaviour
 		// Guests are sent to login instead of getting the keyboard.
 		leaveMessage.OnClickAsObservable()
 				.Subscribe( _ => {
-                    if (DataCenter.s_instance._logintype == Logintype.guest)
+                    if (DataCenter.s_instance._logintype == LoginType.Guest)
                     {
                         DialogWindow.Instance.OpenLogin();
                     }

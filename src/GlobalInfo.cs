@@ -154,7 +154,7 @@ public class GlobalInfo : MonoBehaviour {
 	}
 
 	//---------Post 封包-------------
-	public static WWW Get_Server_API_for_Post( APIType api, JSONObject json, bool token ){
+	public static WWW Get_Server_API_for_Post( APIType api, JSONObject json, bool token = true ){
 		// This adds appToken to the caller's JSONObject itself, so the same object carries the
 		// field after the call.
 		if ( token ) {

@@ -24,14 +24,14 @@ public class MainSetting : MonoBehaviour {
 	}
 
 	//-------------------------------------------------------------
-	public void SetMenu(bool _set)
+	public void SetMenu(bool value)
 	{
-		_Menu.gameObject.SetActive(_set);
+		_Menu.gameObject.SetActive(value);
 	}
 
-	public void SetLoading(bool _set)
+	public void SetLoading(bool value)
 	{
-		_Loading.gameObject.SetActive (_set);
+		_Loading.gameObject.SetActive (value);
 	}
 
 	public void SwitchPage(int _page){

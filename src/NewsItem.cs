@@ -41,7 +41,7 @@ public class NewsItem : MonoBehaviour
 
         btnFocus.OnClickAsObservable().Subscribe(_ =>
         {
-            if (DataCenter.s_instance._logintype == LoginType.guest)
+            if (DataCenter.s_instance._logintype == LoginType.Guest)
             {
                 DialogWindow.Instance.OpenLogin();
             }

@@ -121,7 +121,7 @@ public class Panel_GameDetail : MonoBehaviour
 		allMatchesRequestData.teamId = nowTeamMatch.teamId;
 		allMatchesRequestData.opTeamId = nowTeamMatch.opTeamId;
 		AllMatchesRequestData requestData = allMatchesRequestData;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, includeTotalCount: true, 1, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)

@@ -70,7 +70,7 @@ public class Panel_MyGame : MonoBehaviour
 		allMatchesRequestData.direction = "1";
 		allMatchesRequestData.teamIdExact = false;
 		AllMatchesRequestData requestData = allMatchesRequestData;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, includeTotalCount: true, nowPage, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, nowPage, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)

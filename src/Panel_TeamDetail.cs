@@ -158,7 +158,7 @@ public class Panel_TeamDetail : MonoBehaviour
 		allMatchesRequestData.teamIdExact = true;
 		allMatchesRequestData.teamId = teamData.id;
 		AllMatchesRequestData requestData = allMatchesRequestData;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, includeTotalCount: true, 1, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)

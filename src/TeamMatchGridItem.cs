@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using DG.Tweening;
-using API;
 
 /// <summary>
 /// One match row in a list, reused for several layouts chosen by TeamItemType; Setup must run
@@ -109,7 +108,7 @@ public class TeamMatchGridItem : MonoBehaviour
                 btnGamble.gameObject.SetActive(false);
             }
         }
-        else if (type == TeamItemType.Simple)
+        else if (type == TeamItemType.UpcomeList)
         {       
             if (ItemData.status == 1 || !data.canBet)            
             {
@@ -282,7 +281,7 @@ public class TeamMatchGridItem : MonoBehaviour
 
         // These layouts show both teams and the league; SimpleListA shows only the teams, and
         // SimpleListB only the opponent.
-        if (type == TeamItemType.SingleDetail || type == TeamItemType.Simple ||
+        if (type == TeamItemType.SingleDetail || type == TeamItemType.UpcomeList ||
             type == TeamItemType.EndList || type == TeamItemType.MyList)
         {
             string key = "team_" + ItemData.teamName;
@@ -352,7 +351,7 @@ public class TeamMatchGridItem : MonoBehaviour
     /// </summary>
     public void OnSubscription()
     {
-        if (DataCenter.s_instance._logintype == DataCenter.LOGIN_TYPE.Guest)
+        if (DataCenter.s_instance._logintype == LoginType.Guest)
         {
             DialogWindow.Instance.OpenLogin();
             return; 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using API;
 using UniRx;
 using DG.Tweening;
 
@@ -53,7 +52,7 @@ public class TeamMemberGridItem : MonoBehaviour
 
         // Only the all-players layout opens player detail; Setup called again adds another
         // subscription.
-        if (playerItemType == PlayerItemType.All)
+        if (playerItemType == PlayerItemType.Normal)
         {
             btnPlayerDetail.OnClickAsObservable()
             .Subscribe(_ =>

@@ -1,0 +1,16 @@
+// Stand-in for VoxelBusters.Utility's EnumMaskField inspector attribute, written for this project.
+using System;
+
+namespace VoxelBusters.Utility
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public class EnumMaskFieldAttribute : Attribute
+    {
+        public readonly Type enumType;
+
+        public EnumMaskFieldAttribute(Type enumType)
+        {
+            this.enumType = enumType;
+        }
+    }
+}
