@@ -38,6 +38,14 @@ public class MemberMyBet : MonoBehaviour {
 				MainSetting.s_instance.SetMenu(true);
 			}).AddTo(topSet.btnBack.gameObject);
 
+		foreach(ButtonSelectTab _tab in BtnSwitch.TabList)
+		{
+			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(_=> 
+				{
+					SwitchPage(_tab.Index);
+				}).AddTo(gameObject);
+		}
+
 	}
 
 	public void Init(){
@@ -46,14 +54,6 @@ public class MemberMyBet : MonoBehaviour {
 		memberBasic.Init ();
 
 		BtnSwitch.SwitchTab (0);
-
-		foreach(ButtonSelectTab _tab in BtnSwitch.TabList)
-		{
-			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(_=> 
-				{
-					SwitchPage(_tab.Index);
-				}).AddTo(gameObject);
-		}
 
 		SwitchPage (0);
 
