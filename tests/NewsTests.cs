@@ -29,7 +29,7 @@ public class NewsTests
         Assert.Contains(L + "[0]/txtTitle = Phoenix Gaming力克Tigers，锁定季后赛名额", s);
         Assert.Contains(L + "[0]/txtLike = 53", s);
         Assert.Contains(L + "[0]/txtMessage = 3", s);
-        Assert.Contains(L + "[1]/txtTag = gossip", s);
+        Assert.Contains(L + "[1]/txtTag = 八卦", s);
         Assert.Contains(L + "[1]/txtTime = 2026/11/29", s);
         Assert.Equal(10, Rows(s));
         for (int i = 0; i < 3; i++) app.Run("scroll Panel_NewsList");
@@ -80,7 +80,7 @@ public class NewsTests
         app.Run($"click {L}[0]/btnEnter");
         string s = app.Show();
         Assert.Contains(D + "NewsDetailItem(Clone)/txtTitle = Phoenix Gaming力克Tigers，锁定季后赛名额", s);
-        Assert.Contains(D + "NewsDetailItem(Clone)/txtTag = match", s);
+        Assert.Contains(D + "NewsDetailItem(Clone)/txtTag = 赛事", s);
         Assert.Contains(D + "NewsDetailItem(Clone)/txtTime = 2026/11/29", s);
         Assert.Contains(D + @"NewsDetailItem(Clone)/txtSubText = 本周Phoenix Gaming表现出色。\nTigers将迎来挑战。", s);
         Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtMessage = 期待下一场", s);

@@ -286,7 +286,7 @@ public sealed class Api
     JsonObject NewsJson(News n, User u, bool includeContent = true) => new()
     {
         ["id"] = n.Id, ["title"] = n.Title, ["content"] = includeContent ? n.Content : "", ["imageUrl"] = Abs(n.ImageUrl),
-        ["category"] = n.Category, ["region"] = n.Region, ["categoryName"] = n.CategoryName, ["regionName"] = n.RegionName,
+        ["category"] = n.Category, ["region"] = n.Region, ["categoryName"] = n.Category, ["regionName"] = n.Region,
         ["likesCount"] = n.Likes, ["messagesCount"] = S.Messages.Count(m => m.NewsId == n.Id), ["sharesCount"] = n.Shares,
         ["newsDate"] = Iso(n.NewsDate), ["onSubscription"] = u?.SubscribedNews.Contains(n.Id) ?? false,
         ["userLike"] = u?.LikedNews.Contains(n.Id) ?? false, ["tags"] = Arr(n.Tags.Select(t => (JsonNode)t)),
@@ -297,9 +297,9 @@ public sealed class Api
         IEnumerable<News> q = S.News;
         if (r.Flag("OnlySubscribed")) { Need(u); q = q.Where(n => u.SubscribedNews.Contains(n.Id)); }
         var cat = r.Str("categoey") ?? r.Str("category");
-        if (!string.IsNullOrEmpty(cat)) q = q.Where(n => Eq(n.Category, cat) || Eq(n.CategoryName, cat));
+        if (!string.IsNullOrEmpty(cat)) q = q.Where(n => Eq(n.Category, cat));
         var region = r.Str("region");
-        if (!string.IsNullOrEmpty(region)) q = q.Where(n => Eq(n.Region, region) || Eq(n.RegionName, region));
+        if (!string.IsNullOrEmpty(region)) q = q.Where(n => Eq(n.Region, region));
         var tags = (r.Str("tags") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         if (tags.Length > 0) q = q.Where(n => n.Tags.Any(t => tags.Any(x => Eq(x, t))));
         if (!r.Flag("includeNewsInTickerList", true)) q = q.Where(n => S.Ticker.All(t => t.NewsId != n.Id));

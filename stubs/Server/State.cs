@@ -108,7 +108,7 @@ public sealed class Order { public int Id, User, Product, Coins; public DateTime
 public sealed class News
 {
     public int Id, Likes, Shares;
-    public string Title = "", Content = "", ImageUrl = "", Category = "", CategoryName = "", Region = "", RegionName = "";
+    public string Title = "", Content = "", ImageUrl = "", Category = "", Region = "";
     public DateTimeOffset NewsDate;
     public List<string> Tags = new();
 }
