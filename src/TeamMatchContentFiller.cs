@@ -73,7 +73,7 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 				}
 			}
 		}
-		if (teamItemType == TeamItemType.SingleDetail)
+		if (teamItemType == TeamItemType.UpcomeList)
 		{
 			Panel_Game.s_instance.gameWatch.listScrollRect.RefreshContent();
 		}
