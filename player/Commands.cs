@@ -160,7 +160,7 @@ namespace Player
             Send(trigger, "OnTriggerExit2D", edge);
         }
 
-        static void Send(MonoBehaviour target, string message, object arg)
+        internal static void Send(MonoBehaviour target, string message, object arg)
         {
             try
             {

@@ -112,6 +112,7 @@ namespace Player
         static void Video()
         {
             var scene = Scene<SceneVideo>();
+            Add(Child(scene._Video.videoTicker.gameObject, "GetDot"), typeof(VideoTickerGetDot)).gameObject.AddComponent<TickerDotTrigger>();
             Page(scene._Video, scene._Video.panelWebView, scene._Video.panelWebView.videoComment);
             Open(scene);
         }
@@ -221,6 +222,8 @@ namespace Player
             {
                 case Gamble_Check check: check.checkMark.name = "CheckMark"; break;
                 case NewsDetailItem item: item.imgPic.gameObject.AddComponent<LayoutElement>(); break;
+                case VideoGridItem item: item.objLabel.AddComponent<Text>().text = "直播"; break;
+                case VideoTickerItem item: Child(item.gameObject, "collider").AddComponent<Collider2D>(); break;
                 case MemberNameEdit edit: ((Text)Add(Child(edit.failMsg, "txtFail"), typeof(Text))).text = "昵称修改失败"; break;
             }
             ListScrollRect list = Serialized(t).Select(f => f.GetValue(c)).OfType<ListScrollRect>().FirstOrDefault();
@@ -312,6 +315,25 @@ namespace Player
         {
             ((LoadTrigger)Add(Child(list.gameObject, "LoadTrigger"), typeof(LoadTrigger))).loadScene = type;
             list.content.gameObject.AddComponent<Collider2D>();
+        }
+    }
+
+    /// <summary>The physics engine's part for the video ticker's dot trigger (on the VideoTickerGetDot's object):
+    /// each fixed step, the ticker item whose place the carousel's position has reached enters the trigger
+    /// (OnTriggerEnter2D with the item's collider), once per item reached.</summary>
+    public class TickerDotTrigger : MonoBehaviour
+    {
+        VideoTickerItem inside;
+
+        void FixedUpdate()
+        {
+            var dot = GetComponent<VideoTickerGetDot>();
+            VideoTickerItem[] items = dot.videoTicker._TickerContainer.GetComponentsInChildren<VideoTickerItem>();
+            if (items.Length == 0) return;
+            VideoTickerItem at = items[(int)(dot.videoTicker._tickerScrollRect.horizontalNormalizedPosition * (items.Length - 1) + 0.5f)];
+            if (at == inside) return;
+            inside = at;
+            Commands.Send(dot, "OnTriggerEnter2D", at.GetComponentsInChildren<Collider2D>()[0]);
         }
     }
 }
