@@ -41,8 +41,6 @@ public class MainSetting : MonoBehaviour {
 			return;
 		}
 
-		nowScene = _page;
-
 		switch ((Page)_page) {
 
 		case Page.game:
@@ -70,6 +68,8 @@ public class MainSetting : MonoBehaviour {
 			SetMenu (false);
 			break;
 		}
+
+		nowScene = _page;
 	}
 
 
