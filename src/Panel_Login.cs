@@ -33,6 +33,7 @@ public class Panel_Login : MonoBehaviour
 
     public void DoGuest()
     {
+        DataCenter.s_instance.UserClear();
         DataCenter.s_instance._logintype = LoginType.Guest;
         MainSetting.s_instance.SwitchPage((int)Page.game);
     }
