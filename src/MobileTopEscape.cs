@@ -25,13 +25,8 @@ public class MobileTopEscape : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape) && !MainSetting.s_instance._Loading.gameObject.activeSelf && !waitAni && nowTopPage.Count > 0)
         {
             int _nowCut = nowTopPage.Count - 1;
+            // OnAnimation(0, ...) takes the page off the list (CancelTopPage).
             nowTopPage[_nowCut].OnAnimation(0, nowTopPage[_nowCut].GetComponent<RectTransform>());
-            // The bottom page is closed but stays in the list, so the count never drops to zero
-            // here.
-            if (_nowCut > 0)
-            {
-                nowTopPage.RemoveAt(_nowCut);
-            }
             StartCoroutine(WaitForAnimation());
         }
     }
