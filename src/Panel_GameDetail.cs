@@ -138,7 +138,7 @@ public class Panel_GameDetail : MonoBehaviour
 			TeamMatchGridItemList.Clear();
 			TeamMatchGridItemList = new List<TeamMatchGridItem>();
 		}
-		List<TeamMatchData> parsedTeamMatchDataList = DataCenter.s_instance.ParseTeamMatchesResult(result.GetField("data"), APIType.GAME_GET_TEAM_MATCH);
+		List<TeamMatchData> parsedTeamMatchDataList = DataCenter.s_instance.ParseTeamMatchesResult(result.GetField("data"), APIType.GAME_GET_ALL_MATCH);
 		// A null parse result leaves the record list empty but still clears the loading state.
 		if (parsedTeamMatchDataList != null)
 		{
