@@ -27,7 +27,7 @@ public class TeamTests
         Assert.Contains("TeamMemberGridItem(Clone)[4]/txtName = Halo", s);
         Assert.Contains("TeamMemberGridItem(Clone)[4]/txtGood = 辅助", s);
         // 7 finished matches of Phoenix Gaming, won and lost seen from its side
-        Assert.Equal(7, Count(s, "txtGameState = 比赛结束"));
+        Assert.Equal(7, Count(s, "teamVSRecord.*/txtGameState = 比赛结束"));
         Assert.Contains("TeamMatchGridItem(Clone)[0]/txtOpTeamName = Dragon Lords", s);
         Assert.Contains("TeamMatchGridItem(Clone)[0]/txtWinLoss = 勝", s);
         Assert.Contains("TeamMatchGridItem(Clone)[2]/txtOpTeamName = Tigers", s);
