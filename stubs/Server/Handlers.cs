@@ -628,15 +628,21 @@ public sealed class Api
         return set;
     }
 
+    /// <summary>A page of matches seen from the team's side (else the home side), totals only when paged.</summary>
+    JsonObject TeamSideRows(Req r, IEnumerable<Match> q, int team, User u)
+    {
+        bool paging = r.Flag("Paging");
+        var (rows, total, page) = Paged(q, paging, r.Int("Page", 1), r.Int("maxItems"), 20);
+        return MatchRows(rows, m => team > 0 ? team : m.Home, 1, u, total, page, paging);
+    }
+
     /// <summary>A team's matches (any status), newest first; teamId 0 = every team, matchId > 0 = that match.</summary>
     JsonObject TeamMatches(Req r, User u)
     {
         int team = TeamArg(r, "teamId", "teamCode"), matchId = r.Int("matchId");
         var q = DateFilter(r, S.Matches.Where(m => (team == 0 || m.Home == team || m.Away == team) && (matchId <= 0 || m.Id == matchId)))
             .OrderByDescending(m => m.StartDate).ThenByDescending(m => m.Id);
-        bool paging = r.Flag("Paging");
-        var (rows, total, page) = Paged(q, paging, r.Int("Page", 1), r.Int("maxItems"), 20);
-        return MatchRows(rows, m => team > 0 ? team : m.Home, 1, u, total, page, paging);
+        return TeamSideRows(r, q, team, u);
     }
 
     /// <summary>Matches still to come (status 0, after the clock), soonest first; matchType "BO3"/"3" filters on best-of.</summary>
@@ -647,9 +653,7 @@ public sealed class Api
         var q = DateFilter(r, S.Matches.Where(m => m.Status == 0 && m.StartDate > S.Now && (team == 0 || m.Home == team || m.Away == team)
                 && (type == "" || type == m.BestOf.ToString(CultureInfo.InvariantCulture))))
             .OrderBy(m => m.StartDate).ThenBy(m => m.Id);
-        bool paging = r.Flag("Paging");
-        var (rows, total, page) = Paged(q, paging, r.Int("Page", 1), r.Int("maxItems"), 20);
-        return MatchRows(rows, m => team > 0 ? team : m.Home, 1, u, total, page, paging);
+        return TeamSideRows(r, q, team, u);
     }
 
     /// <summary>The team's rates over its last `range` finished matches (0 = all), from the match results and stats.</summary>
