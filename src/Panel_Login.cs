@@ -40,7 +40,8 @@ public class Panel_Login : MonoBehaviour
 
     /// <summary>
     /// Logs in DataCenter's current user. An account the server does not know (-1) is registered
-    /// first: LoginShare fetches the WeChat profile and calls DoRegist, which logs in again.
+    /// first when it came from WeChat: LoginShare fetches the profile and calls DoRegist, which
+    /// logs in again.
     /// </summary>
     public void DoLogin()
     {
@@ -54,8 +55,14 @@ public class Panel_Login : MonoBehaviour
         int returnValue = GlobalInfo.Prase_WWW_Data(result, APIType.USER_LOGIN);
         if (returnValue == -1)
         {
-            loginShare.DoGetUserInfo();
-            return;
+            // Only a WeChat sign-in has a profile to register; a saved login the server no
+            // longer knows is forgotten and the login page stays.
+            if (loginShare.shareUser != null)
+            {
+                loginShare.DoGetUserInfo();
+                return;
+            }
+            PlayerPrefs.DeleteKey("LoginToken");
         }
         MainSetting.s_instance.SetLoading(false);
         if (returnValue != 1)

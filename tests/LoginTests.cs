@@ -50,7 +50,14 @@ public class LoginTests
         Assert.StartsWith("scene: SceneLogin", app.Show());
         app.Restart();
         Assert.StartsWith("scene: SceneLogin", app.Show());
-        Assert.False(PlayerPrefs.HasKey("LoginToken"));
+        Assert.Equal("", PlayerPrefs.GetString("LoginToken"));
+
+        LogIn(app);
+        app.Server.State.Users.Remove(app.Server.State.UserByToken("wx-openid-alice"));
+        app.Restart();
+        Assert.StartsWith("scene: SceneLogin", app.Show());
+        Assert.False(MainSetting.s_instance._Loading.gameObject.activeSelf);
+        Assert.Equal("", PlayerPrefs.GetString("LoginToken"));
         Assert.Empty(app.Errors);
     }
 
