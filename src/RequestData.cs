@@ -16,7 +16,7 @@ public class AllMatchesRequestData
     public bool onlyFinished;
     public bool onlySubscribed;
     public bool matchResults;
-    public bool orderDateDescending;
+    public bool orderDateDescending = true;
     public List<string> teamLeagueCodes;
     //勝負方向 1我方 0對方
     public string direction = "1";

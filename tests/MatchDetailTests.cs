@@ -18,6 +18,7 @@ public class MatchDetailTests
         // the five head-to-head matches are finished: their results show, not the predictions (FN-891 1:2, predicted 0:2)
         Assert.Equal(5, Regex.Matches(s, @"scrollContent/\S+/txtGameState = 比赛结束").Count);
         Assert.Contains("scrollContent/TeamMatchGridItem(Clone)[2]/txtSlashNumL = 1", s);
+        Assert.Contains("gameDetailRecord/scrollContent/TeamMatchGridItem(Clone)[0]/txtTopDateTime = 2026／11／24", s);
 
         app.Run("click " + D + "BtnSwitch/comment");
         Assert.Contains("txtMessage = 主队必胜！", app.Show());

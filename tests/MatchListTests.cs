@@ -88,15 +88,17 @@ public class MatchListTests
         app.Run("click Panel_Game/BtnMyGame");
         string s = app.Show();
         Assert.Equal(20, Rows(s, Mine));
-        Assert.Contains(Mine + "[12]/txtGameState = 预计比数", s);
+        // newest first: FN-1001 (1 December) after the ten later upcoming matches
+        Assert.Contains(Mine + "[0]/txtTopDateTime = 2026／12／04", s);
+        Assert.Contains(Mine + "[10]/txtTopDateTime = 2026／12／01", s);
         app.Run("scroll Panel_Game/myGame");
         Assert.Equal(alice.SubscribedMatches.Count, Rows(app.Show(), Mine));
 
-        app.Run("click " + Mine + "[12]/btnDisFollow");
+        app.Run("click " + Mine + "[10]/btnDisFollow");
         s = app.Show();
         Assert.DoesNotContain("FN-1001", alice.SubscribedMatches);
         Assert.Equal(alice.SubscribedMatches.Count, Rows(s, Mine));
-        Assert.Contains(Mine + "[12]/txtSlashNumL = 1", s);
+        Assert.Contains(Mine + "[10]/txtTopDateTime = 2026／11／30", s);
         Assert.Contains("button " + Watch + "[0]/btnFollow", s);
         Assert.Empty(app.Errors);
     }

@@ -28,10 +28,12 @@ public class TeamTests
         Assert.Contains("TeamMemberGridItem(Clone)[4]/txtGood = 辅助", s);
         // 7 finished matches of Phoenix Gaming, won and lost seen from its side
         Assert.Equal(7, Count(s, "teamVSRecord.*/txtGameState = 比赛结束"));
+        // newest first
+        Assert.Contains("TeamMatchGridItem(Clone)[0]/txtTopDateTime = 2026／11／24", s);
         Assert.Contains("TeamMatchGridItem(Clone)[0]/txtOpTeamName = Dragon Lords", s);
-        Assert.Contains("TeamMatchGridItem(Clone)[0]/txtWinLoss = 勝", s);
-        Assert.Contains("TeamMatchGridItem(Clone)[2]/txtOpTeamName = Tigers", s);
-        Assert.Contains("TeamMatchGridItem(Clone)[2]/txtWinLoss = 負", s);
+        Assert.Contains("TeamMatchGridItem(Clone)[0]/txtWinLoss = 負", s);
+        Assert.Contains("TeamMatchGridItem(Clone)[4]/txtOpTeamName = Tigers", s);
+        Assert.Contains("TeamMatchGridItem(Clone)[5]/txtWinLoss = 勝", s);
 
         app.Run("click " + T + "BtnMoreDetail");
         s = app.Show();
