@@ -12,9 +12,9 @@ public class MatchDetailTests
         app.Run(Row + "btnGameDetail");
         string s = app.Show();
         Assert.Contains("TeamTitle = Phoenix Gaming", s);
-        Assert.Contains("TeamMemo = LPL赛区劲旅，成立于2012年。", s);
+        Assert.Contains("TeamMemo = JXL赛区劲旅，成立于2012年。", s);
         Assert.Contains("TeamTitle2 = Dragon Lords", s);
-        Assert.Contains("TeamMemo2 = LPL赛区劲旅，成立于2013年。", s);
+        Assert.Contains("TeamMemo2 = JXL赛区劲旅，成立于2013年。", s);
         // the five head-to-head matches are finished: their results show, not the predictions (FN-891 1:2, predicted 0:2)
         Assert.Equal(5, Regex.Matches(s, @"scrollContent/\S+/txtGameState = 比赛结束").Count);
         Assert.Contains("scrollContent/TeamMatchGridItem(Clone)[2]/txtSlashNumL = 1", s);

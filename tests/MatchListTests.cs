@@ -34,9 +34,9 @@ public class MatchListTests
         Assert.Equal(25, Rows(app.Show(), Watch));
 
         app.Run("click Panel_Game/gameWatch/btnLeagues");
-        const string lck = "Main/leaguesSelectPanel/scrollContent/LeaguesGridItem(Clone)[1]";
-        Assert.Contains(lck + "/itemName = LCK", app.Show());
-        app.Run("click " + lck + "/selectButton");
+        const string hwl = "Main/leaguesSelectPanel/scrollContent/LeaguesGridItem(Clone)[1]";
+        Assert.Contains(hwl + "/itemName = HWL", app.Show());
+        app.Run("click " + hwl + "/selectButton");
         app.Run("click Main/leaguesSelectPanel/btnClose");
         s = app.Show();
         Assert.Equal(app.Server.State.Matches.Count(m => m.Status == 0 && m.League == 1002), Rows(s, Watch));

@@ -28,7 +28,7 @@ public class MemberTests
     {
         using var app = Member();
         string s = app.Show();
-        Assert.Contains(P + "memberBasic/txtName = 阿狸", s);
+        Assert.Contains(P + "memberBasic/txtName = 阿丽", s);
         Assert.Contains(P + "memberBasic/txtCoin = 20000", s);
         Assert.Contains(P + "memberBasic/txtLevel = Lv 5\n", s);
         Assert.Contains(P + "memberBasic/txtExp = 40%", s);
@@ -141,8 +141,8 @@ public class MemberTests
         using var app = Member();
         app.Run("click " + P + "btnMyBet");
         string s = app.Show();
-        Assert.Matches(@"\[0\]/txtTitle = \d{4}/\d\d/\d\d 系列赛\n.*Tigers <color=white>VS</color> Starlight.*\n.*txtBetTime = \d{4}/\d\d/\d\d - \d\d:\d\d\n"
-            + @".*txtYN = \n.*txtTeam = Tigers\n.*txtRate = 2.31\n.*txtCoins = 1000\n.*txtCanWin = 2310\n", s);
+        Assert.Matches(@"\[0\]/txtTitle = \d{4}/\d\d/\d\d 系列赛\n.*Tangram <color=white>VS</color> Starlight.*\n.*txtBetTime = \d{4}/\d\d/\d\d - \d\d:\d\d\n"
+            + @".*txtYN = \n.*txtTeam = Tangram\n.*txtRate = 2.31\n.*txtCoins = 1000\n.*txtCanWin = 2310\n", s);
         Assert.Equal(20, Rows(s));
         app.Run("scroll " + P + "memberMyBet");
         Assert.Equal(22, Rows(app.Show()));

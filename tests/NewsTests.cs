@@ -25,8 +25,8 @@ public class NewsTests
     {
         using var app = new AppHarness(wechat: Alice);
         string s = ToNews(app);
-        Assert.Contains("text Panel_NewsList/txtTicker = 数据盘点：Iron Knights本赛季一血率第一　Tigers教练", s);
-        Assert.Contains(L + "[0]/txtTitle = Phoenix Gaming力克Tigers，锁定季后赛名额", s);
+        Assert.Contains("text Panel_NewsList/txtTicker = 数据盘点：Iron Knights本赛季一血率第一　Tangram教练", s);
+        Assert.Contains(L + "[0]/txtTitle = Phoenix Gaming力克Tangram，锁定季后赛名额", s);
         Assert.Contains(L + "[0]/txtLike = 53", s);
         Assert.Contains(L + "[0]/txtMessage = 3", s);
         Assert.Contains(L + "[1]/txtTag = 八卦", s);
@@ -79,10 +79,10 @@ public class NewsTests
         ToNews(app);
         app.Run($"click {L}[0]/btnEnter");
         string s = app.Show();
-        Assert.Contains(D + "NewsDetailItem(Clone)/txtTitle = Phoenix Gaming力克Tigers，锁定季后赛名额", s);
+        Assert.Contains(D + "NewsDetailItem(Clone)/txtTitle = Phoenix Gaming力克Tangram，锁定季后赛名额", s);
         Assert.Contains(D + "NewsDetailItem(Clone)/txtTag = 赛事", s);
         Assert.Contains(D + "NewsDetailItem(Clone)/txtTime = 2026/11/29", s);
-        Assert.Contains(D + @"NewsDetailItem(Clone)/txtSubText = 本周Phoenix Gaming表现出色。\nTigers将迎来挑战。", s);
+        Assert.Contains(D + @"NewsDetailItem(Clone)/txtSubText = 本周Phoenix Gaming表现出色。\nTangram将迎来挑战。", s);
         Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtMessage = 期待下一场", s);
         Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtName = 小波", s);
         Assert.Contains(D + "NewsMsgItem(Clone)[2]/txtMessage = 这场比赛太精彩了！", s);
@@ -91,7 +91,7 @@ public class NewsTests
         app.Run("type 好文章");
         s = app.Show();
         Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtMessage = 好文章", s);
-        Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtName = 阿狸", s);
+        Assert.Contains(D + "NewsMsgItem(Clone)[0]/txtName = 阿丽", s);
         Assert.Contains(D + "NewsMsgItem(Clone)[3]/txtMessage = 这场比赛太精彩了！", s);
         Assert.Contains(app.Server.State.Messages, m => m.NewsId == 24 && m.User == 1 && m.Message == "好文章");
         Assert.Empty(app.Errors);

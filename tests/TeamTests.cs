@@ -24,13 +24,13 @@ public class TeamTests
         Assert.Contains(T + "teamSimple/txtTeamName = Phoenix Gaming", s);
         Assert.Contains(T + "teamSimple/txtTeamCountry = 中国", s);
         Assert.Equal(5, Count(s, @"TeamMemberGridItem\(Clone\)\[\d\]/txtName"));
-        Assert.Contains("TeamMemberGridItem(Clone)[4]/txtName = Halo", s);
+        Assert.Contains("TeamMemberGridItem(Clone)[4]/txtName = Aura", s);
         Assert.Contains("TeamMemberGridItem(Clone)[4]/txtGood = 辅助", s);
         // 7 finished matches of Phoenix Gaming, won and lost seen from its side
         Assert.Equal(7, Count(s, "teamVSRecord.*/txtGameState = 比赛结束"));
         Assert.Contains("TeamMatchGridItem(Clone)[0]/txtOpTeamName = Dragon Lords", s);
         Assert.Contains("TeamMatchGridItem(Clone)[0]/txtWinLoss = 勝", s);
-        Assert.Contains("TeamMatchGridItem(Clone)[2]/txtOpTeamName = Tigers", s);
+        Assert.Contains("TeamMatchGridItem(Clone)[2]/txtOpTeamName = Tangram", s);
         Assert.Contains("TeamMatchGridItem(Clone)[2]/txtWinLoss = 負", s);
 
         app.Run("click " + T + "BtnMoreDetail");
@@ -50,19 +50,19 @@ public class TeamTests
         OpenTeam(app);
         app.Run("click " + T + "teamMember/scrollContent/TeamMemberGridItem(Clone)[0]/btnPlayerDetail");
         string s = app.Show();
-        Assert.Contains(P + "teamMemberItem/txtName = Flame", s);
+        Assert.Contains(P + "teamMemberItem/txtName = Ardor", s);
         Assert.Contains(P + "teamMemberItem/txtTeamName = Phoenix Gaming", s);
         Assert.Contains(P + "teamMemberItem/txtCountry = 中国", s);
         string grid = P + "heroGrid/scrollContent/HeroGridItem(Clone)";
         Assert.Contains(grid + "[0]/txtWinRate = 54％", s);
         Assert.Contains(grid + "[2]/txtWinRate = 71％", s);
         string card = P + "heroDetail/txt";
-        foreach (string v in new[] { "Name = 亚索", "KDA = 2.6", "Kill = 3", "Death = 2", "Assist = 5", "CS = 89", "Win = 54%" })
+        foreach (string v in new[] { "Name = 岚刀", "KDA = 2.6", "Kill = 3", "Death = 2", "Assist = 5", "CS = 89", "Win = 54%" })
             Assert.Contains(card + v, s);
 
         app.Run("click " + grid + "[1]/btnHero");
         s = app.Show();
-        foreach (string v in new[] { "Name = 杰斯", "KDA = 3.6", "Kill = 5", "Assist = 8", "CS = 130", "Win = 68%" })
+        foreach (string v in new[] { "Name = 洛坦", "KDA = 3.6", "Kill = 5", "Assist = 8", "CS = 130", "Win = 68%" })
             Assert.Contains(card + v, s);
 
         var detail = Panel_Game.s_instance.teamMemberDetail;

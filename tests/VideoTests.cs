@@ -17,7 +17,7 @@ public class VideoTests
         Assert.StartsWith("scene: SceneVideo", page);
         Assert.Contains($"text {row}[0]/objLabel = 直播\ntext {row}[0]/txtDate = 2026/12/01\ntext {row}[0]/txtTitle = 职业选手排位直播", page);
         Assert.Contains($"text {row}[3]/txtDate = 2026/11/30\ntext {row}[3]/txtTitle = 总决赛回放 第五局", page);
-        Assert.DoesNotContain("去年全球总决赛回顾", page);
+        Assert.DoesNotContain("去年寰宇总决赛回顾", page);
         GameObject loading = Commands.FindObject("SceneVideo/_MainContainer/Panel_Loading(Clone)");
         Assert.Same(loading, MainSetting.s_instance._Loading.gameObject);
         Assert.False(loading.activeSelf);
@@ -35,7 +35,7 @@ public class VideoTests
         Assert.Equal(12891, app.Server.State.FindVideo(1).ViewsCount);
         const string web = "SceneVideo/_Video/panelWebView/", msg = web + "videoComment/listScrollRect/content/NewsMsgItem(Clone)";
         string view = app.Show();
-        Assert.Contains(web + "txtTitle = LPL 冬季赛 直播中", view);
+        Assert.Contains(web + "txtTitle = JXL 冬季赛 直播中", view);
         Assert.Contains(msg + "[1]/txtMessage = 解说好专业", view);
         app.Run($"click {web}videoComment/leaveMessage");
         app.Run("type 好看");
