@@ -93,6 +93,7 @@ namespace Player
             detail.gambleMore.betRound = Many<Gamble_Check>(detail.gambleMore, "betRound", 5);
             game.gameData.GameDataGridItemList = Many<GameDataGridItem>(game.gameData, "item", 8).ToList();
             game.teamMemberDetail.teamMemberItem.playerItemType = PlayerItemType.Single;
+            WinLoss(game.myGame.memberBasic);
             Page(game.myGame, active: true);
             Page(game.gameWatch, game.gameResult, game.gameRank, detail, game.teamDetail, game.teamMemberDetail, game.gameData,
                 detail.gameDetailRecord, detail.gameDetailComment, detail.gameDetailGamble, detail.gambleAddBet,
@@ -123,6 +124,11 @@ namespace Player
             Tabs(member.memberMyBet.BtnSwitch, "open:未结算", "closed:已结算");
             Trigger(member.memberMyBet.listScrollRect, LoadSceneType.MY_BET);
             On(Button(member.memberData, "btnPhoto"), member.memberData.OnSelectPhotoButtonClicked);
+            WinLoss(member.memberBasic, "txtWinLoss");
+            WinLoss(member.memberMyBet.memberBasic, "txtWin", "txtLoss", "txtTotalBet");
+            WinLoss(member.memberLevel.memberBasic);
+            WinLoss(member.memberReward.memberBasic);
+            WinLoss(member.memberWallet.memberBasic);
             Page(member.memberReward, member.memberLevel, member.memberWallet, member.memberRule, member.memberData,
                 member.memberNameEdit, member.memberMyBet);
             Open(member);
@@ -307,6 +313,19 @@ namespace Player
                 tab.Index = i;
                 tab._Text.text = spec[1];
                 group.TabList.Add(tab);
+            }
+        }
+
+        static readonly string[] WinLossTexts = { "txtWinLoss", "txtWin", "txtLoss", "txtTotalBet" };
+
+        /// <summary>A MemberBasic's bet record as its page holds it: one line, three numbers or none; the other texts go.</summary>
+        static void WinLoss(MemberBasic basic, params string[] keep)
+        {
+            foreach (string name in WinLossTexts.Except(keep))
+            {
+                FieldInfo f = typeof(MemberBasic).GetField(name);
+                UnityEngine.Object.Destroy(((Text)f.GetValue(basic)).gameObject);
+                f.SetValue(basic, null);
             }
         }
 

@@ -144,6 +144,8 @@ public class MemberTests
         Assert.Matches(@"\[0\]/txtTitle = \d{4}/\d\d/\d\d 系列赛\n.*Tangram <color=white>VS</color> Starlight.*\n.*txtBetTime = \d{4}/\d\d/\d\d - \d\d:\d\d\n"
             + @".*txtYN = \n.*txtTeam = Tangram\n.*txtRate = 2.31\n.*txtCoins = 1000\n.*txtCanWin = 2310\n", s);
         Assert.Equal(20, Rows(s));
+        foreach (string v in new[] { "txtWin = 15\n", "txtLoss = 8\n", "txtTotalBet = 23\n" })
+            Assert.Contains(P + "memberMyBet/memberBasic/" + v, s);
         app.Run("scroll " + P + "memberMyBet");
         Assert.Equal(22, Rows(app.Show()));
 
