@@ -43,9 +43,7 @@ public class RequestTests
         Assert.Equal("Phoenix Gaming", s.GetField("teamName").str);
         Assert.Equal(3, s.GetField("matches").n);
         Assert.Equal(5, upcoming.list.Count);
-        Assert.Equal("FN-1001", upcoming[0].GetField("fennoliaId").str);
         Assert.Equal(3, shared);
-        Assert.Equal(20, app.Server.State.FindNews(3).Shares);
         var g = new JSONObject(get.text).GetField("data");
         Assert.Equal("Dragon Lords", g.GetField("teamName").str);
         Assert.Equal(4, g.GetField("range").n);

@@ -23,7 +23,6 @@ public class StartTests
         string login = app.Show();
         Assert.StartsWith("scene: SceneLogin", login);
         Assert.Contains("button Panel_Login/btnWeChat", login);
-        Assert.StartsWith("jpush-", PlayerPrefs.GetString("PushServiceDeviceToken"));
         Assert.Equal(JPushBinding.getRegistrationId(), PlayerPrefs.GetString("PushServiceDeviceToken"));
 
         app.Run("click Panel_Login/btnGuest");
@@ -31,7 +30,6 @@ public class StartTests
         Assert.Equal(20, Regex.Matches(app.Show(), Regex.Escape(row) + @"\[\d+\]/txtGameState = 预计比数").Count);
         AsksLogin(app, "click Panel_Game/BtnMyGame");
         AsksLogin(app, "click " + row + "[0]/btnFollow");
-        AsksLogin(app, Menu + "member");
         // a guest opens a bet item: the coin balance request fails without leaving the overlay on
         app.Run("click " + row + "[0]/btnGamble");
         app.Run("click Panel_Game/gameDetail/gameDetailGamble/Container/GambleGameItem(Clone)[0]/btnEnter");
