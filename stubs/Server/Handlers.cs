@@ -74,8 +74,8 @@ public sealed class Api
             ["users/reward_list"] = RewardList, ["users/reward_receive"] = RewardReceive, ["users/get_products"] = Products,
             ["users/order_product"] = OrderProduct,
             ["news/get_list"] = NewsList, ["news/get_details"] = NewsDetails, ["news/get_ticker"] = NewsTicker,
-            ["news/get_messages"] = (r, u) => Ok(MsgList(NewsOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["news/save_message"] = (r, u) => SaveMsg(r, u, NewsOwner(r), m => m.NewsId = r.Int("newsId")),
+            ["news/get_messages"] = (r, u) => Ok(MsgList(NewsOwner(r))),
+            ["news/save_message"] = (r, u) => SaveMsg(r, u, m => m.NewsId = Found(S.FindNews(r.Int("newsId"))).Id),
             ["news/add_like"] = (r, u) => Like(r, u, true), ["news/remove_like"] = (r, u) => Like(r, u, false),
             ["news/add_share"] = Share, ["news/add_subscription"] = NewsSubscription,
             ["lol/get_leagues"] = Leagues, ["lol/get_teams"] = Teams,
@@ -83,11 +83,11 @@ public sealed class Api
             ["lol/get_all_matches"] = AllMatches, ["lol/get_team_matches"] = TeamMatches,
             ["lol/get_upcoming_matches"] = UpcomingMatches, ["lol/get_team_stats"] = TeamStats,
             ["lol/add_match_subscription"] = MatchSubscription,
-            ["lol/get_messages"] = (r, u) => Ok(MsgList(MatchOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["lol/save_message"] = (r, u) => SaveMsg(r, u, MatchOwner(r), m => m.FennoliaId = r.Str("matchFennoliaId")),
+            ["lol/get_messages"] = (r, u) => Ok(MsgList(MatchOwner(r))),
+            ["lol/save_message"] = (r, u) => SaveMsg(r, u, m => m.FennoliaId = Found(S.FindMatch(r.Str("matchFennoliaId"))).FennoliaId),
             ["lol/get_livestreams"] = Videos, ["lol/watching_video"] = WatchVideo,
-            ["lol/get_livestream_messages"] = (r, u) => Ok(MsgList(VideoOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["lol/save_livestream_message"] = (r, u) => SaveMsg(r, u, VideoOwner(r), m => m.VideoId = r.Int("liveStreamLinkId")),
+            ["lol/get_livestream_messages"] = (r, u) => Ok(MsgList(VideoOwner(r))),
+            ["lol/save_livestream_message"] = (r, u) => SaveMsg(r, u, m => m.VideoId = Found(S.FindVideo(r.Int("liveStreamLinkId"))).Id),
             ["bets/get_bet_items"] = BetItems, ["bets/get_bet_choices"] = BetChoices, ["bets/get_coin_choices"] = CoinChoices,
             ["bets/set_game_bet"] = SetBet, ["bets/get_bets_list"] = BetList, ["bets/get_bet_statistics"] = BetStatistics,
         };
@@ -314,9 +314,7 @@ public sealed class Api
     JsonObject NewsDetails(Req r, User u)
     {
         var n = Found(S.FindNews(Must(r.Int("newsId"))));
-        var o = NewsJson(n, u);
-        if (r.Flag("readMessages")) o["messages"] = MsgList(m => m.NewsId == n.Id, 0, r.Flag("messagesRecursive", true), u);
-        return Ok(o);
+        return Ok(NewsJson(n, u));
     }
 
     JsonObject NewsTicker(Req r, User u) => Ok(Arr(S.Ticker.OrderBy(t => t.Order).Select(t =>
@@ -333,22 +331,11 @@ public sealed class Api
     JsonObject Like(Req r, User u, bool add)
     {
         Need(u);
-        int type = r.Int("type");
-        if (type == 1)
-        {
-            var n = Found(S.FindNews(Must(r.Int("newsId"))));
-            if (add && u.LikedNews.Add(n.Id)) n.Likes++;
-            if (!add && u.LikedNews.Remove(n.Id)) n.Likes = Math.Max(0, n.Likes - 1);
-            return Ok(new JsonObject { ["newsId"] = n.Id, ["likesCount"] = n.Likes, ["userLike"] = add });
-        }
-        if (type == 2)
-        {
-            var m = Found(S.Messages.FirstOrDefault(x => x.Id == Must(r.Int("messageId"))));
-            if (add && u.LikedMessages.Add(m.Id)) m.Likes++;
-            if (!add && u.LikedMessages.Remove(m.Id)) m.Likes = Math.Max(0, m.Likes - 1);
-            return Ok(new JsonObject { ["messageId"] = m.Id, ["likesCount"] = m.Likes, ["userLike"] = add });
-        }
-        throw new ApiError(-99);
+        if (r.Int("type") != 1) throw new ApiError(-99);
+        var n = Found(S.FindNews(Must(r.Int("newsId"))));
+        if (add && u.LikedNews.Add(n.Id)) n.Likes++;
+        if (!add && u.LikedNews.Remove(n.Id)) n.Likes = Math.Max(0, n.Likes - 1);
+        return Ok(new JsonObject { ["newsId"] = n.Id, ["likesCount"] = n.Likes, ["userLike"] = add });
     }
 
     JsonObject Share(Req r, User u)
@@ -375,66 +362,30 @@ public sealed class Api
     Func<Msg, bool> VideoOwner(Req r) { var v = Found(S.FindVideo(Must(r.Int("liveStreamLinkId")))); return m => m.VideoId == v.Id; }
 
     /// <summary>MSG shape: parentId is "" for a top-level message, else the parent's id.</summary>
-    JsonObject MsgJson(Msg m, User viewer)
+    JsonNode MsgJson(Msg m)
     {
         var a = S.UserById(m.User);
         return new JsonObject
         {
             ["id"] = m.Id, ["parentId"] = m.ParentId > 0 ? (JsonNode)m.ParentId : "", ["userId"] = m.User, ["userName"] = a?.Name ?? "",
-            ["userNickname"] = a?.Nickname ?? "", ["userImageUrl"] = Abs(a?.ImageUrl), ["message"] = m.Message,
-            ["messageDate"] = Iso(m.Date), ["likesCount"] = m.Likes, ["userLike"] = viewer?.LikedMessages.Contains(m.Id) ?? false,
+            ["userNickname"] = a?.Nickname ?? "", ["userImageUrl"] = Abs(a?.ImageUrl), ["message"] = m.Message, ["messageDate"] = Iso(m.Date),
         };
     }
 
-    /// <summary>Messages below parentId (0 = the owner's top level), newest first. recursive: the direct
-    /// children, each with its "replies" nested; not recursive: every message below parentId, flat.</summary>
-    JsonArray MsgList(Func<Msg, bool> owner, int parentId, bool recursive, User viewer)
-    {
-        var all = S.Messages.Where(owner).OrderByDescending(m => m.Date).ThenByDescending(m => m.Id).ToList();
-        JsonArray Children(int pid) => Arr(all.Where(m => m.ParentId == pid).Select(m =>
-        {
-            var o = MsgJson(m, viewer);
-            o["replies"] = Children(m.Id);
-            return (JsonNode)o;
-        }));
-        if (recursive) return Children(Math.Max(0, parentId));
-        if (parentId <= 0) return Arr(all.Select(m => (JsonNode)MsgJson(m, viewer)));
-        var below = new HashSet<int> { parentId };
-        for (int grew = 1; grew > 0;)
-        {
-            grew = 0;
-            foreach (var m in all) if (below.Contains(m.ParentId) && below.Add(m.Id)) grew++;
-        }
-        return Arr(all.Where(m => m.Id != parentId && below.Contains(m.ParentId)).Select(m => (JsonNode)MsgJson(m, viewer)));
-    }
+    /// <summary>Every message of the owner, replies too, flat and newest first.</summary>
+    JsonArray MsgList(Func<Msg, bool> owner) =>
+        Arr(S.Messages.Where(owner).OrderByDescending(m => m.Date).ThenByDescending(m => m.Id).Select(MsgJson));
 
-    /// <summary>MSGSAVE: message.message is the text, message.id (> 0) edits the user's own message
-    /// (updateType 2 deletes it), parentId (top level or in message) makes a reply.</summary>
-    JsonObject SaveMsg(Req r, User u, Func<Msg, bool> owner, Action<Msg> setOwner)
+    /// <summary>MSGSAVE: message.message is the text of a new top-level message.</summary>
+    JsonObject SaveMsg(Req r, User u, Action<Msg> setOwner)
     {
         Need(u);
-        var inner = r.Node("message") is JsonObject mo ? new Req(mo) : null;
-        var text = inner != null ? inner.Str("message") : r.Str("message");
-        int id = inner?.Int("id") ?? 0, parent = r.Int("parentId") > 0 ? r.Int("parentId") : inner?.Int("parentId") ?? 0;
-        if (id > 0)
-        {
-            var old = S.Messages.FirstOrDefault(m => m.Id == id && owner(m));
-            if (old == null || old.User != u.Id) throw new ApiError(-99);
-            if (r.Int("updateType", 1) == 2)
-            {
-                S.Messages.Remove(old);
-                foreach (var m in S.Messages.Where(m => m.ParentId == old.Id)) m.ParentId = old.ParentId;
-                return Ok(MsgJson(old, u));
-            }
-            old.Message = Must(text);
-            return Ok(MsgJson(old, u));
-        }
+        var text = new Req((JsonObject)r.Node("message")).Str("message");
         if (string.IsNullOrWhiteSpace(text)) throw new ApiError(-5);
-        if (parent > 0 && !S.Messages.Any(m => m.Id == parent && owner(m))) throw new ApiError(-99);
-        var msg = new Msg { Id = S.Messages.Select(m => m.Id).DefaultIfEmpty(0).Max() + 1, ParentId = parent, User = u.Id, Message = text, Date = S.Now };
+        var msg = new Msg { Id = S.Messages.Select(m => m.Id).DefaultIfEmpty(0).Max() + 1, User = u.Id, Message = text, Date = S.Now };
         setOwner(msg);
         S.Messages.Add(msg);
-        return Ok(MsgJson(msg, u));
+        return Ok(MsgJson(msg));
     }
 
     // ---------------- leagues, teams, players ----------------

@@ -12,7 +12,7 @@ public sealed class User
     public int Id, LoginType = 1, Gender, Coins, Exp, Level = 1, Lvlexp, Lvlexpn, MobileDeviceType;
     public string Account = "", UserToken = "", SessionToken, Name = "", Nickname = "", ImageUrl = "", Phone = "",
         RankText = "", Country = "", Province = "", City = "", Language = "", PushToken = "";
-    public HashSet<int> SubscribedNews = new(), LikedNews = new(), LikedMessages = new();
+    public HashSet<int> SubscribedNews = new(), LikedNews = new();
     public HashSet<string> SubscribedMatches = new();
     /// <summary>Per-user reward progress by reward id; made from the reward's seed values on first use.</summary>
     [JsonIgnore] public Dictionary<int, RewardProgress> Rewards = new();
@@ -126,7 +126,7 @@ public sealed class Video
 /// <summary>A comment on a news item (NewsId), a match (FennoliaId) or a video (VideoId); ParentId 0 = top level.</summary>
 public sealed class Msg
 {
-    public int Id, NewsId, VideoId, ParentId, User, Likes;
+    public int Id, NewsId, VideoId, ParentId, User;
     public string FennoliaId, Message = "";
     public DateTimeOffset Date;
 }
