@@ -9,14 +9,14 @@ namespace Server;
 /// <summary>Ends a request with an error code (the app's own: -1, -2, -3, -5, -37 ... -99).</summary>
 public sealed class ApiError : Exception { public readonly int Code; public ApiError(int code) : base("returnValue " + code) { Code = code; } }
 
-/// <summary>The request's fields with lenient reading: keys match case-insensitively, numbers may come
-/// as strings (query strings), flags are "true"/"false" strings or JSON booleans.</summary>
+/// <summary>The request's fields: numbers may come as strings (query strings, `direction`), flags are
+/// "true"/"false" strings or JSON booleans (`top5only`).</summary>
 public sealed class Req
 {
-    readonly Dictionary<string, JsonNode> f = new(StringComparer.OrdinalIgnoreCase);
-    public Req(JsonObject o) { foreach (var kv in o) f[kv.Key] = kv.Value; }
+    readonly JsonObject f;
+    public Req(JsonObject o) => f = o;
 
-    public JsonNode Node(string k) => f.TryGetValue(k, out var v) ? v : null;
+    public JsonNode Node(string k) => f[k];
     public bool Has(string k) => Node(k) != null;
 
     public string Str(string k) => Node(k) switch
@@ -34,27 +34,13 @@ public sealed class Req
         {
             JsonValueKind.Number => v.GetValue<double>(),
             JsonValueKind.String => double.TryParse(v.GetValue<string>(), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : def,
-            JsonValueKind.True => 1,
-            JsonValueKind.False => 0,
             _ => def,
         };
     }
 
     public int Int(string k, int def = 0) => (int)Num(k, def);
 
-    public bool Flag(string k, bool def = false)
-    {
-        var n = Node(k);
-        if (n is not JsonValue v) return def;
-        return v.GetValueKind() switch
-        {
-            JsonValueKind.True => true,
-            JsonValueKind.False => false,
-            JsonValueKind.Number => v.GetValue<double>() != 0,
-            JsonValueKind.String => v.GetValue<string>().Trim().ToLowerInvariant() is "true" or "1" or "yes",
-            _ => def,
-        };
-    }
+    public bool Flag(string k, bool def = false) => Has(k) ? Str(k) == "true" : def;
 }
 
 public sealed class Api
@@ -67,7 +53,7 @@ public sealed class Api
     {
         S = state;
         this.baseUrl = baseUrl;
-        routes = new(StringComparer.OrdinalIgnoreCase)
+        routes = new()
         {
             ["users/user_register"] = Register, ["users/user_login"] = Login, ["users/user_get"] = GetUser,
             ["users/user_update"] = UpdateUser, ["users/get_ranklist"] = RankList,
@@ -162,7 +148,7 @@ public sealed class Api
         var token = Must(r.Str("userToken"));
         var account = r.Str("account") ?? "";
         if (S.UserByToken(token) != null || (account != "" && S.Users.Any(x => x.Account == account))) throw new ApiError(-3);
-        var nick = r.Str("nickName") ?? r.Str("nickname") ?? "";
+        var nick = r.Str("nickName") ?? "";
         int level = Math.Max(1, S.NewUser.Level);
         var u = new User
         {
@@ -179,11 +165,11 @@ public sealed class Api
     JsonObject Login(Req r, User _)
     {
         var u = S.UserByToken(Must(r.Str("userToken"))) ?? throw new ApiError(-1);
-        if (r.Has("loginType") && r.Int("loginType") != u.LoginType) throw new ApiError(-12);
+        if (r.Int("loginType") != u.LoginType) throw new ApiError(-12);
         u.SessionToken = Guid.NewGuid().ToString("N");
         S.Sessions[u.SessionToken] = u;
-        if (r.Has("pushToken")) u.PushToken = r.Str("pushToken") ?? "";
-        if (r.Has("mobileDeviceType")) u.MobileDeviceType = r.Int("mobileDeviceType");
+        u.PushToken = r.Str("pushToken") ?? "";
+        u.MobileDeviceType = r.Int("mobileDeviceType");
         return Ok(new JsonObject { ["sessionToken"] = u.SessionToken, ["userToken"] = u.UserToken, ["userId"] = u.Id });
     }
 
@@ -206,7 +192,7 @@ public sealed class Api
         Set("nickname", () => u.Nickname, v => u.Nickname = v);
         Set("phone", () => u.Phone, v => u.Phone = v);
         Set("imageUrl", () => u.ImageUrl, v => u.ImageUrl = v.StartsWith(baseUrl + "/") ? v[baseUrl.Length..] : v);
-        if (r.Has("gender") && r.Int("gender") > -2 && r.Int("gender") != u.Gender) { u.Gender = r.Int("gender"); changes++; }
+        if (r.Has("gender") && r.Int("gender") != u.Gender) { u.Gender = r.Int("gender"); changes++; }
         var o = Ok(UserJson(u));
         o["returnValue"] = changes > 0 ? 1 : 0;
         return o;
@@ -296,7 +282,7 @@ public sealed class Api
     {
         IEnumerable<News> q = S.News;
         if (r.Flag("OnlySubscribed")) { Need(u); q = q.Where(n => u.SubscribedNews.Contains(n.Id)); }
-        var cat = r.Str("categoey") ?? r.Str("category");
+        var cat = r.Str("categoey");
         if (!string.IsNullOrEmpty(cat)) q = q.Where(n => Eq(n.Category, cat));
         var region = r.Str("region");
         if (!string.IsNullOrEmpty(region)) q = q.Where(n => Eq(n.Region, region));
@@ -551,8 +537,8 @@ public sealed class Api
         if (r.Flag("onlyUpcoming")) q = q.Where(m => m.Status == 0);
         if (r.Flag("onlyFinished")) q = q.Where(m => m.Status == 1);
         if (r.Flag("onlySubscribed")) { Need(u); q = q.Where(m => u.SubscribedMatches.Contains(m.FennoliaId)); }
-        var leagues = LeagueCodes(r.Node("teamLeagueCodes"));
-        if (leagues.Count > 0) q = q.Where(m => leagues.Contains(m.League));
+        var leagues = (r.Node("teamLeagueCodes") as JsonArray)?.Select(x => (int)x).ToList();
+        if (leagues?.Count > 0) q = q.Where(m => leagues.Contains(m.League));
         q = DateFilter(r, q);
         q = r.Flag("orderDateDescending", true)
             ? q.OrderByDescending(m => m.StartDate).ThenByDescending(m => m.Id)
@@ -560,23 +546,6 @@ public sealed class Api
         var (rows, total, page) = Paged(q, r.Flag("Paging"), r.Int("Page", 1), r.Int("maxItems"), 20);
         int dir = r.Int("direction", 1);
         return MatchRows(rows, m => team > 0 ? team : opp > 0 ? (m.Home == opp ? m.Away : m.Home) : m.Home, dir, u, total, page);
-    }
-
-    /// <summary>teamLeagueCodes: an array of codes (numbers or numeric strings), or "1001,1002";
-    /// an empty array/object/null means no filter.</summary>
-    static HashSet<int> LeagueCodes(JsonNode n)
-    {
-        var set = new HashSet<int>();
-        IEnumerable<string> texts = n switch
-        {
-            JsonArray a => a.Where(x => x != null).Select(x => x is JsonValue v && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : x.ToJsonString()),
-            JsonValue v when v.GetValueKind() == JsonValueKind.String => v.GetValue<string>().Split(',', StringSplitOptions.RemoveEmptyEntries),
-            JsonValue v when v.GetValueKind() == JsonValueKind.Number => new[] { v.ToJsonString() },
-            _ => Array.Empty<string>(),
-        };
-        foreach (var t in texts)
-            if (double.TryParse(t.Trim().Trim('"'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d)) set.Add((int)d);
-        return set;
     }
 
     /// <summary>A page of matches seen from the team's side (else the home side), totals only when paged.</summary>
@@ -650,7 +619,7 @@ public sealed class Api
         var q = S.Videos.Where(v => (!r.Flag("onlyLive") || v.IsLive) && (!r.Flag("onlyBanners") || v.Banner)
                 && (days <= 0 || v.StreamStartTime >= S.Now.AddDays(-days)))
             .OrderByDescending(v => v.StreamStartTime).ThenByDescending(v => v.Id);
-        var (rows, total, page) = Paged(q, r.Flag("paging"), r.Int("page", 1), r.Has("maxItem") ? r.Int("maxItem") : r.Int("maxItems"), 10);
+        var (rows, total, page) = Paged(q, r.Flag("paging"), r.Int("page", 1), r.Int("maxItem"), 10);
         return Ok(Arr(rows.Select(v => (JsonNode)new JsonObject
         {
             ["id"] = v.Id, ["roomNumber"] = v.RoomNumber, ["title"] = v.Title, ["imageUrl"] = Abs(v.ImageUrl), ["url"] = v.Url,
