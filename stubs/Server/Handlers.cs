@@ -96,7 +96,7 @@ public sealed class Api
     }
 
     // ---------------- helpers ----------------
-    public static JsonObject Fail(int code) => new() { ["returnValue"] = code };
+    static JsonObject Fail(int code) => new() { ["returnValue"] = code };
     static JsonObject Ok(JsonNode data = null) => new() { ["returnValue"] = 1, ["data"] = data ?? new JsonObject() };
     static JsonObject Ok(JsonNode data, int totalPages, int count, int page)
     {

@@ -125,14 +125,10 @@ public sealed class BackendServer : IDisposable
             var segs = path.Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries);
             var route = segs.Length >= 2 ? segs[^2] + "/" + segs[^1] : path.Trim('/');
             var fields = Fields(ctx.Request.Url?.Query, body);
-            string text = fields == null ? Api.Fail(-99).ToJsonString(JsonOut) : null;
-            if (text == null)
-            {
-                JsonObject reply;
-                lock (gate) reply = api.Handle(route, fields);
-                text = reply.ToJsonString(JsonOut);
-            }
-            Log?.Invoke($"{ctx.Request.HttpMethod} {path} {fields?.ToJsonString(JsonOut)} -> {(text.Length > 300 ? text[..300] + "..." : text)}");
+            JsonObject reply;
+            lock (gate) reply = api.Handle(route, fields);
+            var text = reply.ToJsonString(JsonOut);
+            Log?.Invoke($"{ctx.Request.HttpMethod} {path} {fields.ToJsonString(JsonOut)} -> {(text.Length > 300 ? text[..300] + "..." : text)}");
             Write(ctx, Encoding.UTF8.GetBytes(text), "application/json; charset=utf-8");
         }
         catch (Exception e)
@@ -142,13 +138,13 @@ public sealed class BackendServer : IDisposable
         }
     }
 
-    /// <summary>The request's fields: query pairs, then form pairs, then the JSON in the form field
-    /// `data` (or a raw JSON body). Null when `data` is not a JSON object.</summary>
+    /// <summary>The request's fields: query pairs (GlobalInfo.Get_Server_API_for_Get), then form pairs,
+    /// then the JSON object in the form field `data` (the ticker's `data` is "null": no fields).</summary>
     static JsonObject Fields(string query, string body)
     {
         var o = new JsonObject();
         string data = null;
-        foreach (var src in new[] { query?.TrimStart('?'), body.TrimStart().StartsWith('{') ? null : body })
+        foreach (var src in new[] { query?.TrimStart('?'), body })
         {
             if (string.IsNullOrEmpty(src)) continue;
             foreach (var pair in src.Split('&', StringSplitOptions.RemoveEmptyEntries))
@@ -156,18 +152,13 @@ public sealed class BackendServer : IDisposable
                 int eq = pair.IndexOf('=');
                 var k = WebUtility.UrlDecode(eq < 0 ? pair : pair[..eq]);
                 var v = eq < 0 ? "" : WebUtility.UrlDecode(pair[(eq + 1)..]);
-                if (k == "data" && v.TrimStart().StartsWith('{')) data = v; else o[k] = v;
+                if (k == "data" && v.StartsWith('{')) data = v; else o[k] = v;
             }
         }
-        if (body.TrimStart().StartsWith('{')) data = body;
         if (data == null) return o;
-        try
-        {
-            if (JsonNode.Parse(data) is not JsonObject j) return null;
-            foreach (var kv in j.ToList()) { j.Remove(kv.Key); o[kv.Key] = kv.Value; }
-            return o;
-        }
-        catch (JsonException) { return null; }
+        var j = JsonNode.Parse(data).AsObject();
+        foreach (var kv in j.ToList()) { j.Remove(kv.Key); o[kv.Key] = kv.Value; }
+        return o;
     }
 
     static void Write(HttpListenerContext ctx, byte[] bytes, string type)
