@@ -51,7 +51,6 @@ public sealed class BackendServer : IDisposable
 {
     /// <summary>Base URL without a trailing slash, e.g. http://127.0.0.1:5080 (the app's ServerUrl).</summary>
     public string Url { get; }
-    public int Port { get; }
     public State State { get; }
     /// <summary>Optional request log (one line per request).</summary>
     public Action<string> Log { get; set; }
@@ -68,7 +67,7 @@ public sealed class BackendServer : IDisposable
 
     BackendServer(State state, HttpListener l, int port)
     {
-        State = state; listener = l; Port = port;
+        State = state; listener = l;
         Url = $"http://127.0.0.1:{port}";
         api = new Api(state, Url);
         new Thread(AcceptLoop) { IsBackground = true, Name = "BackendServer" }.Start();
@@ -94,8 +93,6 @@ public sealed class BackendServer : IDisposable
             catch (HttpListenerException) when (port == 0 && attempt < 5) { l.Close(); }
         }
     }
-
-    public static BackendServer StartFromFile(string seedPath, int port = 0) => Start(File.ReadAllText(seedPath), port);
 
     void AcceptLoop()
     {
