@@ -333,13 +333,14 @@ public sealed class Api
         return Ok(new JsonObject { ["newsId"] = n.Id, ["sharesCount"] = n.Shares });
     }
 
-    JsonObject NewsSubscription(Req r, User u)
+    JsonObject NewsSubscription(Req r, User u) => Subscribe(r, Need(u).SubscribedNews, Found(S.FindNews(Must(r.Int("id")))).Id);
+
+    /// <summary>The news and match subscription toggles: `subscription` is the new state of id in the user's set.</summary>
+    static JsonObject Subscribe<T>(Req r, HashSet<T> set, T id)
     {
-        Need(u);
-        var n = Found(S.FindNews(Must(r.Int("id"))));
         bool on = r.Flag("subscription");
-        if (on) u.SubscribedNews.Add(n.Id); else u.SubscribedNews.Remove(n.Id);
-        return Ok(new JsonObject { ["id"] = n.Id, ["subscription"] = on });
+        if (on) set.Add(id); else set.Remove(id);
+        return Ok(new JsonObject { ["id"] = JsonValue.Create(id), ["subscription"] = on });
     }
 
     // ---------------- messages (news, matches, videos) ----------------
@@ -603,14 +604,7 @@ public sealed class Api
         });
     }
 
-    JsonObject MatchSubscription(Req r, User u)
-    {
-        Need(u);
-        var m = Found(S.FindMatch(Must(r.Str("id"))));
-        bool on = r.Flag("subscription");
-        if (on) u.SubscribedMatches.Add(m.FennoliaId); else u.SubscribedMatches.Remove(m.FennoliaId);
-        return Ok(new JsonObject { ["id"] = m.FennoliaId, ["subscription"] = on });
-    }
+    JsonObject MatchSubscription(Req r, User u) => Subscribe(r, Need(u).SubscribedMatches, Found(S.FindMatch(Must(r.Str("id")))).FennoliaId);
 
     // ---------------- videos ----------------
     JsonObject Videos(Req r, User u)
