@@ -9,14 +9,14 @@ namespace Server;
 /// <summary>Ends a request with an error code (the app's own: -1, -2, -3, -5, -37 ... -99).</summary>
 public sealed class ApiError : Exception { public readonly int Code; public ApiError(int code) : base("returnValue " + code) { Code = code; } }
 
-/// <summary>The request's fields with lenient reading: keys match case-insensitively, numbers may come
-/// as strings (query strings), flags are "true"/"false" strings or JSON booleans.</summary>
+/// <summary>The request's fields: numbers may come as strings (query strings, `direction`), flags are
+/// "true"/"false" strings or JSON booleans (`top5only`).</summary>
 public sealed class Req
 {
-    readonly Dictionary<string, JsonNode> f = new(StringComparer.OrdinalIgnoreCase);
-    public Req(JsonObject o) { foreach (var kv in o) f[kv.Key] = kv.Value; }
+    readonly JsonObject f;
+    public Req(JsonObject o) => f = o;
 
-    public JsonNode Node(string k) => f.TryGetValue(k, out var v) ? v : null;
+    public JsonNode Node(string k) => f[k];
     public bool Has(string k) => Node(k) != null;
 
     public string Str(string k) => Node(k) switch
@@ -34,27 +34,13 @@ public sealed class Req
         {
             JsonValueKind.Number => v.GetValue<double>(),
             JsonValueKind.String => double.TryParse(v.GetValue<string>(), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : def,
-            JsonValueKind.True => 1,
-            JsonValueKind.False => 0,
             _ => def,
         };
     }
 
     public int Int(string k, int def = 0) => (int)Num(k, def);
 
-    public bool Flag(string k, bool def = false)
-    {
-        var n = Node(k);
-        if (n is not JsonValue v) return def;
-        return v.GetValueKind() switch
-        {
-            JsonValueKind.True => true,
-            JsonValueKind.False => false,
-            JsonValueKind.Number => v.GetValue<double>() != 0,
-            JsonValueKind.String => v.GetValue<string>().Trim().ToLowerInvariant() is "true" or "1" or "yes",
-            _ => def,
-        };
-    }
+    public bool Flag(string k, bool def = false) => Has(k) ? Str(k) == "true" : def;
 }
 
 public sealed class Api
@@ -67,15 +53,15 @@ public sealed class Api
     {
         S = state;
         this.baseUrl = baseUrl;
-        routes = new(StringComparer.OrdinalIgnoreCase)
+        routes = new()
         {
             ["users/user_register"] = Register, ["users/user_login"] = Login, ["users/user_get"] = GetUser,
             ["users/user_update"] = UpdateUser, ["users/get_ranklist"] = RankList,
             ["users/reward_list"] = RewardList, ["users/reward_receive"] = RewardReceive, ["users/get_products"] = Products,
             ["users/order_product"] = OrderProduct,
             ["news/get_list"] = NewsList, ["news/get_details"] = NewsDetails, ["news/get_ticker"] = NewsTicker,
-            ["news/get_messages"] = (r, u) => Ok(MsgList(NewsOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["news/save_message"] = (r, u) => SaveMsg(r, u, NewsOwner(r), m => m.NewsId = r.Int("newsId")),
+            ["news/get_messages"] = (r, u) => Ok(MsgList(NewsOwner(r))),
+            ["news/save_message"] = (r, u) => SaveMsg(r, u, m => m.NewsId = Found(S.FindNews(r.Int("newsId"))).Id),
             ["news/add_like"] = (r, u) => Like(r, u, true), ["news/remove_like"] = (r, u) => Like(r, u, false),
             ["news/add_share"] = Share, ["news/add_subscription"] = NewsSubscription,
             ["lol/get_leagues"] = Leagues, ["lol/get_teams"] = Teams,
@@ -83,11 +69,11 @@ public sealed class Api
             ["lol/get_all_matches"] = AllMatches, ["lol/get_team_matches"] = TeamMatches,
             ["lol/get_upcoming_matches"] = UpcomingMatches, ["lol/get_team_stats"] = TeamStats,
             ["lol/add_match_subscription"] = MatchSubscription,
-            ["lol/get_messages"] = (r, u) => Ok(MsgList(MatchOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["lol/save_message"] = (r, u) => SaveMsg(r, u, MatchOwner(r), m => m.FennoliaId = r.Str("matchFennoliaId")),
+            ["lol/get_messages"] = (r, u) => Ok(MsgList(MatchOwner(r))),
+            ["lol/save_message"] = (r, u) => SaveMsg(r, u, m => m.FennoliaId = Found(S.FindMatch(r.Str("matchFennoliaId"))).FennoliaId),
             ["lol/get_livestreams"] = Videos, ["lol/watching_video"] = WatchVideo,
-            ["lol/get_livestream_messages"] = (r, u) => Ok(MsgList(VideoOwner(r), r.Int("parentId"), r.Flag("recursive"), u)),
-            ["lol/save_livestream_message"] = (r, u) => SaveMsg(r, u, VideoOwner(r), m => m.VideoId = r.Int("liveStreamLinkId")),
+            ["lol/get_livestream_messages"] = (r, u) => Ok(MsgList(VideoOwner(r))),
+            ["lol/save_livestream_message"] = (r, u) => SaveMsg(r, u, m => m.VideoId = Found(S.FindVideo(r.Int("liveStreamLinkId"))).Id),
             ["bets/get_bet_items"] = BetItems, ["bets/get_bet_choices"] = BetChoices, ["bets/get_coin_choices"] = CoinChoices,
             ["bets/set_game_bet"] = SetBet, ["bets/get_bets_list"] = BetList, ["bets/get_bet_statistics"] = BetStatistics,
         };
@@ -110,7 +96,7 @@ public sealed class Api
     }
 
     // ---------------- helpers ----------------
-    public static JsonObject Fail(int code) => new() { ["returnValue"] = code };
+    static JsonObject Fail(int code) => new() { ["returnValue"] = code };
     static JsonObject Ok(JsonNode data = null) => new() { ["returnValue"] = 1, ["data"] = data ?? new JsonObject() };
     static JsonObject Ok(JsonNode data, int totalPages, int count, int page)
     {
@@ -162,7 +148,7 @@ public sealed class Api
         var token = Must(r.Str("userToken"));
         var account = r.Str("account") ?? "";
         if (S.UserByToken(token) != null || (account != "" && S.Users.Any(x => x.Account == account))) throw new ApiError(-3);
-        var nick = r.Str("nickName") ?? r.Str("nickname") ?? "";
+        var nick = r.Str("nickName") ?? "";
         int level = Math.Max(1, S.NewUser.Level);
         var u = new User
         {
@@ -179,11 +165,11 @@ public sealed class Api
     JsonObject Login(Req r, User _)
     {
         var u = S.UserByToken(Must(r.Str("userToken"))) ?? throw new ApiError(-1);
-        if (r.Has("loginType") && r.Int("loginType") != u.LoginType) throw new ApiError(-12);
+        if (r.Int("loginType") != u.LoginType) throw new ApiError(-12);
         u.SessionToken = Guid.NewGuid().ToString("N");
         S.Sessions[u.SessionToken] = u;
-        if (r.Has("pushToken")) u.PushToken = r.Str("pushToken") ?? "";
-        if (r.Has("mobileDeviceType")) u.MobileDeviceType = r.Int("mobileDeviceType");
+        u.PushToken = r.Str("pushToken") ?? "";
+        u.MobileDeviceType = r.Int("mobileDeviceType");
         return Ok(new JsonObject { ["sessionToken"] = u.SessionToken, ["userToken"] = u.UserToken, ["userId"] = u.Id });
     }
 
@@ -206,7 +192,7 @@ public sealed class Api
         Set("nickname", () => u.Nickname, v => u.Nickname = v);
         Set("phone", () => u.Phone, v => u.Phone = v);
         Set("imageUrl", () => u.ImageUrl, v => u.ImageUrl = v.StartsWith(baseUrl + "/") ? v[baseUrl.Length..] : v);
-        if (r.Has("gender") && r.Int("gender") > -2 && r.Int("gender") != u.Gender) { u.Gender = r.Int("gender"); changes++; }
+        if (r.Has("gender") && r.Int("gender") != u.Gender) { u.Gender = r.Int("gender"); changes++; }
         var o = Ok(UserJson(u));
         o["returnValue"] = changes > 0 ? 1 : 0;
         return o;
@@ -296,7 +282,7 @@ public sealed class Api
     {
         IEnumerable<News> q = S.News;
         if (r.Flag("OnlySubscribed")) { Need(u); q = q.Where(n => u.SubscribedNews.Contains(n.Id)); }
-        var cat = r.Str("categoey") ?? r.Str("category");
+        var cat = r.Str("categoey");
         if (!string.IsNullOrEmpty(cat)) q = q.Where(n => Eq(n.Category, cat));
         var region = r.Str("region");
         if (!string.IsNullOrEmpty(region)) q = q.Where(n => Eq(n.Region, region));
@@ -314,9 +300,7 @@ public sealed class Api
     JsonObject NewsDetails(Req r, User u)
     {
         var n = Found(S.FindNews(Must(r.Int("newsId"))));
-        var o = NewsJson(n, u);
-        if (r.Flag("readMessages")) o["messages"] = MsgList(m => m.NewsId == n.Id, 0, r.Flag("messagesRecursive", true), u);
-        return Ok(o);
+        return Ok(NewsJson(n, u));
     }
 
     JsonObject NewsTicker(Req r, User u) => Ok(Arr(S.Ticker.OrderBy(t => t.Order).Select(t =>
@@ -333,22 +317,11 @@ public sealed class Api
     JsonObject Like(Req r, User u, bool add)
     {
         Need(u);
-        int type = r.Int("type");
-        if (type == 1)
-        {
-            var n = Found(S.FindNews(Must(r.Int("newsId"))));
-            if (add && u.LikedNews.Add(n.Id)) n.Likes++;
-            if (!add && u.LikedNews.Remove(n.Id)) n.Likes = Math.Max(0, n.Likes - 1);
-            return Ok(new JsonObject { ["newsId"] = n.Id, ["likesCount"] = n.Likes, ["userLike"] = add });
-        }
-        if (type == 2)
-        {
-            var m = Found(S.Messages.FirstOrDefault(x => x.Id == Must(r.Int("messageId"))));
-            if (add && u.LikedMessages.Add(m.Id)) m.Likes++;
-            if (!add && u.LikedMessages.Remove(m.Id)) m.Likes = Math.Max(0, m.Likes - 1);
-            return Ok(new JsonObject { ["messageId"] = m.Id, ["likesCount"] = m.Likes, ["userLike"] = add });
-        }
-        throw new ApiError(-99);
+        if (r.Int("type") != 1) throw new ApiError(-99);
+        var n = Found(S.FindNews(Must(r.Int("newsId"))));
+        if (add && u.LikedNews.Add(n.Id)) n.Likes++;
+        if (!add && u.LikedNews.Remove(n.Id)) n.Likes = Math.Max(0, n.Likes - 1);
+        return Ok(new JsonObject { ["newsId"] = n.Id, ["likesCount"] = n.Likes, ["userLike"] = add });
     }
 
     JsonObject Share(Req r, User u)
@@ -360,13 +333,14 @@ public sealed class Api
         return Ok(new JsonObject { ["newsId"] = n.Id, ["sharesCount"] = n.Shares });
     }
 
-    JsonObject NewsSubscription(Req r, User u)
+    JsonObject NewsSubscription(Req r, User u) => Subscribe(r, Need(u).SubscribedNews, Found(S.FindNews(Must(r.Int("id")))).Id);
+
+    /// <summary>The news and match subscription toggles: `subscription` is the new state of id in the user's set.</summary>
+    static JsonObject Subscribe<T>(Req r, HashSet<T> set, T id)
     {
-        Need(u);
-        var n = Found(S.FindNews(Must(r.Int("id"))));
         bool on = r.Flag("subscription");
-        if (on) u.SubscribedNews.Add(n.Id); else u.SubscribedNews.Remove(n.Id);
-        return Ok(new JsonObject { ["id"] = n.Id, ["subscription"] = on });
+        if (on) set.Add(id); else set.Remove(id);
+        return Ok(new JsonObject { ["id"] = JsonValue.Create(id), ["subscription"] = on });
     }
 
     // ---------------- messages (news, matches, videos) ----------------
@@ -375,66 +349,30 @@ public sealed class Api
     Func<Msg, bool> VideoOwner(Req r) { var v = Found(S.FindVideo(Must(r.Int("liveStreamLinkId")))); return m => m.VideoId == v.Id; }
 
     /// <summary>MSG shape: parentId is "" for a top-level message, else the parent's id.</summary>
-    JsonObject MsgJson(Msg m, User viewer)
+    JsonNode MsgJson(Msg m)
     {
         var a = S.UserById(m.User);
         return new JsonObject
         {
             ["id"] = m.Id, ["parentId"] = m.ParentId > 0 ? (JsonNode)m.ParentId : "", ["userId"] = m.User, ["userName"] = a?.Name ?? "",
-            ["userNickname"] = a?.Nickname ?? "", ["userImageUrl"] = Abs(a?.ImageUrl), ["message"] = m.Message,
-            ["messageDate"] = Iso(m.Date), ["likesCount"] = m.Likes, ["userLike"] = viewer?.LikedMessages.Contains(m.Id) ?? false,
+            ["userNickname"] = a?.Nickname ?? "", ["userImageUrl"] = Abs(a?.ImageUrl), ["message"] = m.Message, ["messageDate"] = Iso(m.Date),
         };
     }
 
-    /// <summary>Messages below parentId (0 = the owner's top level), newest first. recursive: the direct
-    /// children, each with its "replies" nested; not recursive: every message below parentId, flat.</summary>
-    JsonArray MsgList(Func<Msg, bool> owner, int parentId, bool recursive, User viewer)
-    {
-        var all = S.Messages.Where(owner).OrderByDescending(m => m.Date).ThenByDescending(m => m.Id).ToList();
-        JsonArray Children(int pid) => Arr(all.Where(m => m.ParentId == pid).Select(m =>
-        {
-            var o = MsgJson(m, viewer);
-            o["replies"] = Children(m.Id);
-            return (JsonNode)o;
-        }));
-        if (recursive) return Children(Math.Max(0, parentId));
-        if (parentId <= 0) return Arr(all.Select(m => (JsonNode)MsgJson(m, viewer)));
-        var below = new HashSet<int> { parentId };
-        for (int grew = 1; grew > 0;)
-        {
-            grew = 0;
-            foreach (var m in all) if (below.Contains(m.ParentId) && below.Add(m.Id)) grew++;
-        }
-        return Arr(all.Where(m => m.Id != parentId && below.Contains(m.ParentId)).Select(m => (JsonNode)MsgJson(m, viewer)));
-    }
+    /// <summary>Every message of the owner, replies too, flat and newest first.</summary>
+    JsonArray MsgList(Func<Msg, bool> owner) =>
+        Arr(S.Messages.Where(owner).OrderByDescending(m => m.Date).ThenByDescending(m => m.Id).Select(MsgJson));
 
-    /// <summary>MSGSAVE: message.message is the text, message.id (> 0) edits the user's own message
-    /// (updateType 2 deletes it), parentId (top level or in message) makes a reply.</summary>
-    JsonObject SaveMsg(Req r, User u, Func<Msg, bool> owner, Action<Msg> setOwner)
+    /// <summary>MSGSAVE: message.message is the text of a new top-level message.</summary>
+    JsonObject SaveMsg(Req r, User u, Action<Msg> setOwner)
     {
         Need(u);
-        var inner = r.Node("message") is JsonObject mo ? new Req(mo) : null;
-        var text = inner != null ? inner.Str("message") : r.Str("message");
-        int id = inner?.Int("id") ?? 0, parent = r.Int("parentId") > 0 ? r.Int("parentId") : inner?.Int("parentId") ?? 0;
-        if (id > 0)
-        {
-            var old = S.Messages.FirstOrDefault(m => m.Id == id && owner(m));
-            if (old == null || old.User != u.Id) throw new ApiError(-99);
-            if (r.Int("updateType", 1) == 2)
-            {
-                S.Messages.Remove(old);
-                foreach (var m in S.Messages.Where(m => m.ParentId == old.Id)) m.ParentId = old.ParentId;
-                return Ok(MsgJson(old, u));
-            }
-            old.Message = Must(text);
-            return Ok(MsgJson(old, u));
-        }
+        var text = new Req((JsonObject)r.Node("message")).Str("message");
         if (string.IsNullOrWhiteSpace(text)) throw new ApiError(-5);
-        if (parent > 0 && !S.Messages.Any(m => m.Id == parent && owner(m))) throw new ApiError(-99);
-        var msg = new Msg { Id = S.Messages.Select(m => m.Id).DefaultIfEmpty(0).Max() + 1, ParentId = parent, User = u.Id, Message = text, Date = S.Now };
+        var msg = new Msg { Id = S.Messages.Select(m => m.Id).DefaultIfEmpty(0).Max() + 1, User = u.Id, Message = text, Date = S.Now };
         setOwner(msg);
         S.Messages.Add(msg);
-        return Ok(MsgJson(msg, u));
+        return Ok(MsgJson(msg));
     }
 
     // ---------------- leagues, teams, players ----------------
@@ -600,8 +538,8 @@ public sealed class Api
         if (r.Flag("onlyUpcoming")) q = q.Where(m => m.Status == 0);
         if (r.Flag("onlyFinished")) q = q.Where(m => m.Status == 1);
         if (r.Flag("onlySubscribed")) { Need(u); q = q.Where(m => u.SubscribedMatches.Contains(m.FennoliaId)); }
-        var leagues = LeagueCodes(r.Node("teamLeagueCodes"));
-        if (leagues.Count > 0) q = q.Where(m => leagues.Contains(m.League));
+        var leagues = (r.Node("teamLeagueCodes") as JsonArray)?.Select(x => (int)x).ToList();
+        if (leagues?.Count > 0) q = q.Where(m => leagues.Contains(m.League));
         q = DateFilter(r, q);
         q = r.Flag("orderDateDescending", true)
             ? q.OrderByDescending(m => m.StartDate).ThenByDescending(m => m.Id)
@@ -609,23 +547,6 @@ public sealed class Api
         var (rows, total, page) = Paged(q, r.Flag("Paging"), r.Int("Page", 1), r.Int("maxItems"), 20);
         int dir = r.Int("direction", 1);
         return MatchRows(rows, m => team > 0 ? team : opp > 0 ? (m.Home == opp ? m.Away : m.Home) : m.Home, dir, u, total, page);
-    }
-
-    /// <summary>teamLeagueCodes: an array of codes (numbers or numeric strings), or "1001,1002";
-    /// an empty array/object/null means no filter.</summary>
-    static HashSet<int> LeagueCodes(JsonNode n)
-    {
-        var set = new HashSet<int>();
-        IEnumerable<string> texts = n switch
-        {
-            JsonArray a => a.Where(x => x != null).Select(x => x is JsonValue v && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : x.ToJsonString()),
-            JsonValue v when v.GetValueKind() == JsonValueKind.String => v.GetValue<string>().Split(',', StringSplitOptions.RemoveEmptyEntries),
-            JsonValue v when v.GetValueKind() == JsonValueKind.Number => new[] { v.ToJsonString() },
-            _ => Array.Empty<string>(),
-        };
-        foreach (var t in texts)
-            if (double.TryParse(t.Trim().Trim('"'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d)) set.Add((int)d);
-        return set;
     }
 
     /// <summary>A page of matches seen from the team's side (else the home side), totals only when paged.</summary>
@@ -683,14 +604,7 @@ public sealed class Api
         });
     }
 
-    JsonObject MatchSubscription(Req r, User u)
-    {
-        Need(u);
-        var m = Found(S.FindMatch(Must(r.Str("id"))));
-        bool on = r.Flag("subscription");
-        if (on) u.SubscribedMatches.Add(m.FennoliaId); else u.SubscribedMatches.Remove(m.FennoliaId);
-        return Ok(new JsonObject { ["id"] = m.FennoliaId, ["subscription"] = on });
-    }
+    JsonObject MatchSubscription(Req r, User u) => Subscribe(r, Need(u).SubscribedMatches, Found(S.FindMatch(Must(r.Str("id")))).FennoliaId);
 
     // ---------------- videos ----------------
     JsonObject Videos(Req r, User u)
@@ -699,7 +613,7 @@ public sealed class Api
         var q = S.Videos.Where(v => (!r.Flag("onlyLive") || v.IsLive) && (!r.Flag("onlyBanners") || v.Banner)
                 && (days <= 0 || v.StreamStartTime >= S.Now.AddDays(-days)))
             .OrderByDescending(v => v.StreamStartTime).ThenByDescending(v => v.Id);
-        var (rows, total, page) = Paged(q, r.Flag("paging"), r.Int("page", 1), r.Has("maxItem") ? r.Int("maxItem") : r.Int("maxItems"), 10);
+        var (rows, total, page) = Paged(q, r.Flag("paging"), r.Int("page", 1), r.Int("maxItem"), 10);
         return Ok(Arr(rows.Select(v => (JsonNode)new JsonObject
         {
             ["id"] = v.Id, ["roomNumber"] = v.RoomNumber, ["title"] = v.Title, ["imageUrl"] = Abs(v.ImageUrl), ["url"] = v.Url,
