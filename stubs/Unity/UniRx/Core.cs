@@ -25,8 +25,6 @@ namespace UniRx
             this.source = source;
         }
 
-        public static CancellationToken None => default(CancellationToken);
-
         public bool IsCancellationRequested => source != null && source.IsDisposed;
     }
 

@@ -94,16 +94,6 @@ namespace UniRx
         {
             return source.Subscribe(new AnonymousObserver<T>(onNext, Rethrow, Nothing));
         }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-        {
-            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, Nothing));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted));
-        }
     }
 
     public static class DisposableExtensions

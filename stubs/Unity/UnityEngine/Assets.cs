@@ -36,18 +36,14 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        Texture2D m_Texture;
         Rect m_Rect;
-        Vector2 m_Pivot;
 
-        public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
-        public Vector2 pivot => m_Pivot;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (ReferenceEquals(texture, null)) throw new ArgumentNullException(nameof(texture));
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, name = texture.name };
+            return new Sprite { m_Rect = rect, name = texture.name };
         }
     }
 

@@ -48,11 +48,6 @@ namespace UnityEngine
             return Coroutines.Start(routine, this);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopOwnedBy(this);
-        }
-
         public static void print(object message)
         {
             Debug.Log(message);

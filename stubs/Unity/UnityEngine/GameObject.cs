@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool asset;
         internal bool persistent;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         public GameObject(string name, params Type[] components) : this(name, false)

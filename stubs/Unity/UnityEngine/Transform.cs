@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine's Transform and RectTransform (hierarchy, positions, UI size), written
 // for this project. Every GameObject's transform is a RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -33,16 +32,7 @@ namespace UnityEngine
             set { m_LocalPosition = parentT == null ? value : value - parentT.position; }
         }
 
-        public Transform parent
-        {
-            get { return parentT; }
-            set { SetParent(value); }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
+        public Transform parent => parentT;
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -87,11 +77,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 

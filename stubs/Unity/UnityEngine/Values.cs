@@ -32,7 +32,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -117,7 +116,6 @@ namespace UnityEngine
         internal static double now;
 
         public static float deltaTime => (float)Step;
-        public static float time => (float)now;
         public static int frameCount { get; private set; }
 
         internal static void Advance()

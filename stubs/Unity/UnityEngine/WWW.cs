@@ -26,14 +26,11 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             lock (inFlight) inFlight.Add(this);
             task = Run(url, postData);
         }
 
-        public string url { get; }
         public bool isDone => finished;
-        public byte[] bytes => finished ? body : Array.Empty<byte>();
         public string text => finished ? Encoding.UTF8.GetString(body) : "";
         public string error => finished ? failure : null;
 

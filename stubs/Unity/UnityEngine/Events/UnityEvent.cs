@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => runtime.Remove(call);
 
-        public void RemoveAllListeners() => runtime.Clear();
-
         /// <summary>A listener as the inspector sets it (its target is usually a component).</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
 
