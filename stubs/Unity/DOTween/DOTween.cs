@@ -26,10 +26,14 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            To(null, getter, setter, endValue, duration);
+
+        /// <summary>A float tween of the target (it stops when the target is destroyed).</summary>
+        internal static Tweener To(Object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             float start = getter();
-            return TweenRunner.Add(null, duration, t => setter(Lerp(start, endValue, t)));
+            return TweenRunner.Add(target, duration, t => setter(Lerp(start, endValue, t)));
         }
 
         internal static float Lerp(float a, float b, float t) => t >= 1f ? b : a + (b - a) * t;
@@ -39,24 +43,14 @@ namespace DG.Tweening
     {
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            float start = target.localPosition.x;
-            return TweenRunner.Add(target, duration, t =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = DOTween.Lerp(start, endValue, t);
-                target.localPosition = p;
-            });
+            return DOTween.To(target, () => target.localPosition.x,
+                x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            float start = target.localScale.y;
-            return TweenRunner.Add(target, duration, t =>
-            {
-                Vector3 s = target.localScale;
-                s.y = DOTween.Lerp(start, endValue, t);
-                target.localScale = s;
-            });
+            return DOTween.To(target, () => target.localScale.y,
+                y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue, duration);
         }
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
