@@ -1,7 +1,6 @@
 // The scenes of the app built in code, as the scene files and prefabs would hold them: one helper (Add)
 // makes the objects a component's serialized fields point at, the builders set what the inspector would.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -192,7 +191,7 @@ namespace Player
             if (typeof(Selectable).IsAssignableFrom(t) && go.GetComponent<Image>() == null) go.AddComponent<Image>();
             Component c = go.GetComponent(t) ?? go.AddComponent(t);
             if (t.Assembly == UnityAssembly) return c;
-            foreach (FieldInfo f in Serialized(t))
+            foreach (FieldInfo f in Cloner.SerializedFields(t))
             {
                 object value = f.GetValue(c);
                 if (value is UnityEngine.Object o ? (bool)o : value != null) continue;
@@ -226,20 +225,10 @@ namespace Player
                 case VideoTickerItem item: Child(item.gameObject, "collider").AddComponent<Collider2D>(); break;
                 case MemberNameEdit edit: ((Text)Add(Child(edit.failMsg, "txtFail"), typeof(Text))).text = "昵称修改失败"; break;
             }
-            ListScrollRect list = Serialized(t).Select(f => f.GetValue(c)).OfType<ListScrollRect>().FirstOrDefault();
+            ListScrollRect list = Cloner.SerializedFields(t).Select(f => f.GetValue(c)).OfType<ListScrollRect>().FirstOrDefault();
             if (list != null && list.filler == null)
-                list.filler = Serialized(t).Select(f => f.GetValue(c)).OfType<MonoBehaviour>().FirstOrDefault(v => v is IContentFiller);
+                list.filler = Cloner.SerializedFields(t).Select(f => f.GetValue(c)).OfType<MonoBehaviour>().FirstOrDefault(v => v is IContentFiller);
             return c;
-        }
-
-        static IEnumerable<FieldInfo> Serialized(Type type)
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = type; t != null && t.Assembly != UnityAssembly; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(flags))
-                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-                        && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType))
-                        yield return f;
         }
 
         static bool Serializable(Type t) =>

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    internal static class Cloner
+    public static class Cloner
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
@@ -63,8 +63,9 @@ namespace UnityEngine
                 f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
-        /// <summary>Public or [SerializeField] instance fields the inspector would keep, base classes included.</summary>
-        static FieldInfo[] SerializedFields(Type type)
+        /// <summary>Public or [SerializeField] instance fields the inspector would keep, base classes included
+        /// (the player's scene builder fills these too).</summary>
+        public static FieldInfo[] SerializedFields(Type type)
         {
             if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
             var fields = new List<FieldInfo>();
