@@ -13,22 +13,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class MultilineAttribute : Attribute
     {
-        public readonly int lines;
-
         public MultilineAttribute(int lines = 3)
         {
-            this.lines = lines;
         }
     }
 

@@ -78,12 +78,10 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
+        public float width, height;
 
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
             this.width = width;
             this.height = height;
         }

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
         public bool interactable
         {
             get { return m_Interactable; }
-            set { m_Interactable = value; }
         }
 
         /// <summary>The Image on the same object.</summary>
@@ -36,7 +35,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         /// <summary>A click invokes onClick when the button is active in the hierarchy and interactable.</summary>
