@@ -11,8 +11,6 @@ namespace UniRx
         public static readonly Unit Default = new Unit();
 
         public bool Equals(Unit other) => true;
-        public override bool Equals(object obj) => obj is Unit;
-        public override int GetHashCode() => 0;
         public override string ToString() => "()";
     }
 

@@ -6,11 +6,8 @@ namespace VoxelBusters.Utility
     [AttributeUsage(AttributeTargets.Field)]
     public class EnumMaskFieldAttribute : Attribute
     {
-        public readonly Type enumType;
-
         public EnumMaskFieldAttribute(Type enumType)
         {
-            this.enumType = enumType;
         }
     }
 }
