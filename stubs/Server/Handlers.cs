@@ -155,7 +155,7 @@ public sealed class Api
             Id = S.Users.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1, LoginType = r.Int("loginType", 1), Account = account,
             UserToken = token, Name = nick, Nickname = nick, Country = r.Str("country") ?? "", Province = r.Str("province") ?? "",
             City = r.Str("city") ?? "", Language = r.Str("language") ?? "", PushToken = r.Str("pushToken") ?? "",
-            MobileDeviceType = r.Int("mobileDeviceType"), Coins = S.NewUser.Coins, Level = level,
+            Coins = S.NewUser.Coins, Level = level,
             Exp = S.ExpPerLevel * level * (level - 1) / 2, Lvlexpn = S.ExpPerLevel * level, RankText = S.RankTextFor(level) ?? "",
         };
         S.Users.Add(u);
@@ -169,7 +169,6 @@ public sealed class Api
         u.SessionToken = Guid.NewGuid().ToString("N");
         S.Sessions[u.SessionToken] = u;
         u.PushToken = r.Str("pushToken") ?? "";
-        u.MobileDeviceType = r.Int("mobileDeviceType");
         return Ok(new JsonObject { ["sessionToken"] = u.SessionToken, ["userToken"] = u.UserToken, ["userId"] = u.Id });
     }
 
@@ -263,7 +262,7 @@ public sealed class Api
         if (p == null || p.Status != 2) throw new ApiError(-99);
         if (p.Coins > u.Coins) throw new ApiError(-37);
         u.Coins -= p.Coins;
-        var o = new Order { Id = S.Orders.Count + 1, User = u.Id, Product = p.Id, Coins = p.Coins, Date = S.Now };
+        var o = new Order { Id = S.Orders.Count + 1 };
         S.Orders.Add(o);
         return Ok(new JsonObject { ["orderId"] = o.Id, ["productId"] = p.Id, ["coins"] = p.Coins, ["coin"] = u.Coins });
     }

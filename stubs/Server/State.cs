@@ -9,7 +9,7 @@ namespace Server;
 
 public sealed class User
 {
-    public int Id, LoginType = 1, Gender, Coins, Exp, Level = 1, Lvlexp, Lvlexpn, MobileDeviceType;
+    public int Id, LoginType = 1, Gender, Coins, Exp, Level = 1, Lvlexp, Lvlexpn;
     public string Account = "", UserToken = "", SessionToken, Name = "", Nickname = "", ImageUrl = "", Phone = "",
         RankText = "", Country = "", Province = "", City = "", Language = "", PushToken = "";
     public HashSet<int> SubscribedNews = new(), LikedNews = new();
@@ -103,7 +103,7 @@ public sealed class Reward
 }
 
 public sealed class Product { public int Id, Coins, Status; public string Name = "", Description = "", ImageUrl = ""; }
-public sealed class Order { public int Id, User, Product, Coins; public DateTimeOffset Date; }
+public sealed class Order { public int Id; }
 
 public sealed class News
 {
