@@ -262,9 +262,7 @@ public sealed class Api
         if (p == null || p.Status != 2) throw new ApiError(-99);
         if (p.Coins > u.Coins) throw new ApiError(-37);
         u.Coins -= p.Coins;
-        var o = new Order { Id = S.Orders.Count + 1 };
-        S.Orders.Add(o);
-        return Ok(new JsonObject { ["orderId"] = o.Id, ["productId"] = p.Id, ["coins"] = p.Coins, ["coin"] = u.Coins });
+        return Ok(new JsonObject { ["orderId"] = ++S.LastOrderId, ["productId"] = p.Id, ["coins"] = p.Coins, ["coin"] = u.Coins });
     }
 
     // ---------------- news ----------------

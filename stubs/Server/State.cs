@@ -103,7 +103,6 @@ public sealed class Reward
 }
 
 public sealed class Product { public int Id, Coins, Status; public string Name = "", Description = "", ImageUrl = ""; }
-public sealed class Order { public int Id; }
 
 public sealed class News
 {
@@ -156,7 +155,8 @@ public sealed class State
     public List<Bet> Bets = new();
     public List<Reward> Rewards = new();
     public List<Product> Products = new();
-    public List<Order> Orders = new();
+    /// <summary>The id of the last order placed.</summary>
+    public int LastOrderId;
     public List<News> News = new();
     public List<Ticker> Ticker = new();
     public List<Video> Videos = new();
