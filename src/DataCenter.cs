@@ -446,10 +446,11 @@ public class DataCenter : MonoBehaviour
 			tmpfields = item.GetField("parentId");
 			if(tmpfields != null) 
 			{
-				// An empty string in parentId is stored as -1 so top-level comments can be told
-				// apart from replies; a numeric value is cast to int.
-				if(string.IsNullOrEmpty(tmpfields.str)) newsMsgData.parentId = -1;
-				else newsMsgData.parentId = (int)tmpfields.n;
+				// A number is read from n and a string id from its text; an empty parentId is stored
+				// as -1 so top-level comments can be told apart from replies.
+				if(tmpfields.n != 0) newsMsgData.parentId = (int)tmpfields.n;
+				else if(string.IsNullOrEmpty(tmpfields.str)) newsMsgData.parentId = -1;
+				else newsMsgData.parentId = int.Parse(tmpfields.str);
 			}
 
 			tmpfields = item.GetField("userId");
@@ -624,15 +625,15 @@ public class DataCenter : MonoBehaviour
                 return null;
             }
 
-            // id, fennoliaId, status and onSubscription are read only for the all-matches reply;
-            // for other reply types they keep their defaults (0, null, false).
+            // id, fennoliaId and onSubscription are read only for the all-matches reply; for other
+            // reply types they keep their defaults (0, null, false).
             if (type == APIType.GAME_GET_ALL_MATCH)
             {
                 teamMatchData.id = (int)item.GetField("id").n;
                 teamMatchData.fennoliaId = item.GetField("fennoliaId").str;
-                teamMatchData.status = (int)item.GetField("status").n;
                 teamMatchData.onSubscription = item.GetField("onSubscription").b;
             }
+            teamMatchData.status = (int)item.GetField("status").n;
 
             teamMatchData.direction = (int)item.GetField("direction").n;
             teamMatchData.startDate = DateTime.Parse(item.GetField("startDate").str).ToLocalTime();
@@ -647,9 +648,7 @@ public class DataCenter : MonoBehaviour
             teamMatchData.predictAvsB = item.GetField("predictAvsB").str;
             teamMatchData.matchResult = item.GetField("matchResult").str;
 
-            // Round, result and statistics fields are read only when status is 1. For
-            // GAME_GET_ALL_MATCH status comes from the reply; for other types status stays 0, so
-            // this block is skipped.
+            // Round, result and statistics fields are read only when status is 1.
             if (teamMatchData.status == 1)
             {
                 teamMatchData.gameRound = (int)item.GetField("gameRound").n;

@@ -17,14 +17,15 @@ public class GameResult : MonoBehaviour
 	{
 		gameObject.SetActive( true );
 
-		nowPage = 1;
-		totalPage = 1;
-
-		TeamMatchDataList = new List<TeamMatchData> ();
-
-		// Matches are only fetched when the filler is empty, so reopening keeps the existing list.
+		// Paging starts again, and matches are fetched, only when the filler is empty, so
+		// reopening keeps the existing list and goes on from its next page.
 		if(_Filler.TeamMatchDataList.Count <=0)
 		{
+			nowPage = 1;
+			totalPage = 1;
+
+			TeamMatchDataList = new List<TeamMatchData> ();
+
 			GetTeamMatches();
 		}
 	}
@@ -51,9 +52,9 @@ public class GameResult : MonoBehaviour
 
 		JSONObject dataObject = result.GetField ("data");
 
-		// A first element without startDate counts as an empty page; the list is refreshed without
-		// adding anything.
-		if(dataObject[0].GetField("startDate") == null)
+		// An empty array, or a first element without startDate, counts as an empty page; the list
+		// is refreshed without adding anything.
+		if(dataObject.list.Count == 0 || dataObject[0].GetField("startDate") == null)
 		{
 			_Filler.InsertDataList(TeamMatchDataList);
 			listScrollRect.RefreshContent();

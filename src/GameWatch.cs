@@ -29,19 +29,30 @@ public class GameWatch : MonoBehaviour
 		s_instance = this;
 	}
 
+	private void Start ()
+	{
+		// Wired once here, so opening the page again adds no second handler.
+		btnLeagues.OnClickAsObservable()
+			.Subscribe( _ =>
+				{	
+					MainSetting.s_instance.leaguesSelectPanel.Setup(LeaguesDataList);
+				});
+	}
+
 	public void Init()
 	{
 		gameObject.SetActive( true );
 
 		DataCenter.s_instance.TeamMatchClear ();
 
-		nowPage = 1;
-		totalPage = 1;
-
-		TeamMatchDataList = new List<TeamMatchData> ();
-
+		// Paging starts again only with an empty filler; reopening goes on from the next page.
 		if(_Filler.TeamMatchDataList.Count <=0)
 		{
+			nowPage = 1;
+			totalPage = 1;
+
+			TeamMatchDataList = new List<TeamMatchData> ();
+
 			GetTeamMatches();
 		}
 
@@ -49,13 +60,6 @@ public class GameWatch : MonoBehaviour
 		{
 			GetLeagues();
 		}
-		// This subscription is added on every Init and has no AddTo, so repeated Init calls stack
-		// handlers.
-		btnLeagues.OnClickAsObservable()
-			.Subscribe( _ =>
-				{	
-					MainSetting.s_instance.leaguesSelectPanel.Setup(LeaguesDataList);
-				});
 	}
 
 
@@ -104,9 +108,9 @@ public class GameWatch : MonoBehaviour
 
 		JSONObject dataObject = result.GetField ("data");
 
-		// A first element without startDate is treated as no data; the filler is refreshed with
-		// whatever has been gathered.
-		if(dataObject[0].GetField("startDate") == null)
+		// An empty array, or a first element without startDate, is treated as no data; the filler
+		// is refreshed with whatever has been gathered.
+		if(dataObject.list.Count == 0 || dataObject[0].GetField("startDate") == null)
 		{
 			_Filler.InsertDataList(TeamMatchDataList);
 			listScrollRect.RefreshContent();

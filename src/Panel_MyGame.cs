@@ -79,9 +79,9 @@ public class Panel_MyGame : MonoBehaviour
 		// totalPage.
 		nowPage++;
 		JSONObject field = result.GetField("data");
-		// A first entry without startDate is taken as an empty page: the list is refreshed with
-		// what was already loaded and totalPage is left unchanged.
-		if (field[0].GetField("startDate") == null)
+		// An empty array, or a first entry without startDate, is taken as an empty page: the list
+		// is refreshed with what was already loaded and totalPage is left unchanged.
+		if (field.list.Count == 0 || field[0].GetField("startDate") == null)
 		{
 			_Filler.InsertDataList(TeamMatchDataList);
 			listScrollRect.RefreshContent();

@@ -245,9 +245,9 @@ public class TeamMatchGridItem : MonoBehaviour
                 }
 
                 if (imgTeamLogoL != null)
-                    imgTeamLogoL.color = Color.gray;
+                    imgTeamLogoL.color = Color.white;
                 if (imgTeamLogoR != null)
-                    imgTeamLogoR.color = Color.white;
+                    imgTeamLogoR.color = Color.gray;
             }
             else
             {
@@ -270,9 +270,9 @@ public class TeamMatchGridItem : MonoBehaviour
                 }
 
                 if (imgTeamLogoL != null)
-                    imgTeamLogoL.color = Color.white;
+                    imgTeamLogoL.color = Color.gray;
                 if (imgTeamLogoR != null)
-                    imgTeamLogoR.color = Color.gray;
+                    imgTeamLogoR.color = Color.white;
             }
 
         }

@@ -154,14 +154,12 @@ public class evviRixAPI : MonoBehaviour {
 		if (!dataT.orderDateDescending){
 			data.AddField("orderDateDescending", StringPrase.bolToString(dataT.orderDateDescending));
 		}
-		// Each code is handed to the JSONObject constructor, which parses its argument as JSON
-		// text rather than wrapping it as a string value, so codes must already be valid JSON
-		// tokens.
+		// Each code is sent as a string value, as the leagues list hands it over.
 		if (dataT.teamLeagueCodes != null){
 			var teamleague = new JSONObject();
 			foreach (string s in dataT.teamLeagueCodes)
 			{
-				teamleague.Add(new JSONObject(s));
+				teamleague.Add(JSONObject.CreateStringObject(s));
 			}
 			data.AddField("teamLeagueCodes", teamleague);
 		}

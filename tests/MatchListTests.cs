@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Player;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -57,6 +58,20 @@ public class MatchListTests
         Assert.Contains(Result + "[0]/txtGameState = 比赛结束", s);
         app.Run("scroll Panel_Game/gameResult");
         Assert.Equal(26, Rows(app.Show(), Result));
+        // back on the tab, paging goes on from where it was
+        app.Run("click Panel_Game/BtnSwitch/watch");
+        app.Run("click Panel_Game/BtnSwitch/result");
+        app.Run("scroll Panel_Game/gameResult");
+        Assert.Equal(26, Rows(app.Show(), Result));
+
+        // without logos, the row's own team shows white when it won and gray when it lost
+        var row = Commands.FindObject(Result + "[0]").GetComponent<TeamMatchGridItem>();
+        foreach (bool won in new[] { true, false })
+        {
+            row.Setup(new TeamMatchData { status = 1, won = won, matchResult = "2:1", teamName = "x", opTeamName = "y", leagueName = "z" }, TeamItemType.EndList);
+            Engine.RunUntilIdle();
+            Assert.Equal(won ? (Color.white, Color.gray) : (Color.gray, Color.white), (row.imgTeamLogoL.color, row.imgTeamLogoR.color));
+        }
         Assert.Empty(app.Errors);
     }
 

@@ -120,9 +120,9 @@ public class NewsTests
     {
         using var app = new AppHarness();
         DataCenter.s_instance.GetNewsMsgDataResult(new JSONObject(
-            "[{\"id\":1,\"parentId\":\"\",\"message\":\"top\"},{\"id\":2,\"parentId\":1,\"message\":\"re\"},{\"id\":3,\"parentId\":\"\",\"message\":\"\"},{\"id\":4}]"));
+            "[{\"id\":1,\"parentId\":\"\",\"message\":\"top\"},{\"id\":2,\"parentId\":1,\"message\":\"re\"},{\"id\":3,\"parentId\":\"\",\"message\":\"\"},{\"id\":4},{\"id\":5,\"parentId\":\"2\",\"message\":\"re2\"}]"));
         var list = DataCenter.s_instance.NewsMsgDataList;
-        Assert.Equal(new[] { "top", "re" }, list.Select(m => m.message));
-        Assert.Equal(new[] { -1, 1 }, list.Select(m => m.parentId));
+        Assert.Equal(new[] { "top", "re", "re2" }, list.Select(m => m.message));
+        Assert.Equal(new[] { -1, 1, 2 }, list.Select(m => m.parentId));
     }
 }

@@ -25,10 +25,11 @@ public class RequestTests
         using var app = new AppHarness(wechat: "wx-openid-alice:Alice");
         app.Run("click Panel_Login/btnWeChat");
         var api = evviRixAPI.s_instance;
-        JSONObject teamMatches = null, upcoming = null;
+        JSONObject teamMatches = null, finished = null, upcoming = null;
         string stats = null;
         int shared = 0;
         api.GameGetTeamMatch(1, null, -1, null, null, 2, true, 1, (r, t) => teamMatches = r);
+        api.GameGetTeamMatch(1, null, -1, null, "2026-11-30", 1, false, 1, (r, t) => finished = r);
         api.GameGetTeamStats(1, "PHX", 3, r => stats = r);
         api.GameGetUpcomeMatches(-1, null, null, null, 5, true, 1, (r, t) => upcoming = r);
         api.NewsAddShare(1, 3, id => shared = id);
@@ -39,6 +40,9 @@ public class RequestTests
         Assert.Equal(2, teamMatches.list.Count);
         Assert.Equal((teamTotal + 1) / 2, DataCenter.s_instance.endTotalPages);
         Assert.Equal(2, DataCenter.s_instance.endNowPage);
+        // a finished team match carries its codes
+        var row = DataCenter.s_instance.ParseTeamMatchesResult(finished, APIType.GAME_GET_TEAM_MATCH)[0];
+        Assert.Equal((1, "PHX"), (row.status, row.teamCode));
         var s = new JSONObject(stats);
         Assert.Equal("Phoenix Gaming", s.GetField("teamName").str);
         Assert.Equal(3, s.GetField("matches").n);

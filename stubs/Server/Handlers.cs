@@ -375,7 +375,7 @@ public sealed class Api
     // ---------------- leagues, teams, players ----------------
     JsonObject Leagues(Req r, User u) => Ok(Arr(S.Leagues.Where(l => !r.Flag("top5only") || l.IsTop5).Select(l => (JsonNode)new JsonObject
     {
-        ["id"] = l.Id, ["code"] = l.Code, ["name"] = l.Name, ["flagUrl"] = l.FlagUrl, ["logoUrl"] = l.LogoUrl, ["isTop5"] = l.IsTop5,
+        ["id"] = l.Id, ["code"] = l.Code.ToString(CultureInfo.InvariantCulture), ["name"] = l.Name, ["flagUrl"] = l.FlagUrl, ["logoUrl"] = l.LogoUrl, ["isTop5"] = l.IsTop5,
     })));
 
     static bool InRange(int v, int from, int to) => (from <= 0 || v >= from) && (to <= 0 || v <= to) && (from <= 0 && to <= 0 || v > 0);
@@ -535,7 +535,7 @@ public sealed class Api
         if (r.Flag("onlyUpcoming")) q = q.Where(m => m.Status == 0);
         if (r.Flag("onlyFinished")) q = q.Where(m => m.Status == 1);
         if (r.Flag("onlySubscribed")) { Need(u); q = q.Where(m => u.SubscribedMatches.Contains(m.FennoliaId)); }
-        var leagues = (r.Node("teamLeagueCodes") as JsonArray)?.Select(x => (int)x).ToList();
+        var leagues = (r.Node("teamLeagueCodes") as JsonArray)?.Select(x => int.Parse((string)x, CultureInfo.InvariantCulture)).ToList();
         if (leagues?.Count > 0) q = q.Where(m => leagues.Contains(m.League));
         q = DateFilter(r, q);
         q = r.Flag("orderDateDescending", true)
