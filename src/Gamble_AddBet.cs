@@ -37,8 +37,8 @@ public class Gamble_AddBet : MonoBehaviour
     }
 
     /// <summary>
-    /// Coin options and the user's balance are requested in parallel; each result clears the shared
-    /// loading flag on its own.
+    /// Coin options and the user's balance are requested in parallel; the coin options' result
+    /// clears the shared loading flag, so Submit waits for them.
     /// </summary>
     public void Init(BetListData data)
     {
@@ -60,15 +60,13 @@ public class Gamble_AddBet : MonoBehaviour
     {
         DataCenter.s_instance.GetUserDataResult(result);
         txtCoin.text = DataCenter.s_instance.currectUser.coin.ToString();
-        MainSetting.s_instance.SetLoading(false);
     }
 
     public void SendBet()
     {
         MainSetting.s_instance.SetLoading(true);
 
-        // recordCoin indexes betCoinData, so the coin options must have loaded before Submit is
-        // pressed.
+        // recordCoin indexes betCoinData; the loading overlay stays until the coin options are in.
         evviRixAPI.s_instance.BetSetNormal(betListData.betItemDefId, betListData.choice, betCoinData[recordCoin].coins, SendBetResult);
     }
 

@@ -44,33 +44,6 @@ public class Gamble_More : MonoBehaviour
             // loaded.
             Panel_Game.s_instance.gameDetail.gambleSet.Init(betDataList[recordChoice], true);
         }).AddTo(btnSubmit.gameObject);
-    }
-
-    /// <summary>
-    /// Called each time the panel opens; every call adds another click subscription to the five
-    /// round buttons.
-    /// </summary>
-    public void Init(int round)
-    {
-        gameObject.SetActive(true);
-
-        //若是三局球隊產猜UI只顯示前三格
-        if (round == 3)
-        {
-            betRound[3].gameObject.SetActive(false);
-            betRound[4].gameObject.SetActive(false);
-        }
-        else
-        {
-            betRound[3].gameObject.SetActive(true);
-            betRound[4].gameObject.SetActive(true);
-        }
-
-        //初始狀態給予 匹配key
-        for (int k = 0; k < 5; k++)
-        {
-            betRound[k].index = k;
-        }
 
         //初始賽局設定
         betRound[0].btnCheck.OnClickAsObservable().Subscribe(_ =>
@@ -97,6 +70,32 @@ public class Gamble_More : MonoBehaviour
         {
             SelectRound(4);
         }).AddTo(betRound[4].btnCheck.gameObject);
+    }
+
+    /// <summary>
+    /// Called each time the panel opens; the round buttons are wired once, in Start.
+    /// </summary>
+    public void Init(int round)
+    {
+        gameObject.SetActive(true);
+
+        //若是三局球隊產猜UI只顯示前三格
+        if (round == 3)
+        {
+            betRound[3].gameObject.SetActive(false);
+            betRound[4].gameObject.SetActive(false);
+        }
+        else
+        {
+            betRound[3].gameObject.SetActive(true);
+            betRound[4].gameObject.SetActive(true);
+        }
+
+        //初始狀態給予 匹配key
+        for (int k = 0; k < 5; k++)
+        {
+            betRound[k].index = k;
+        }
 
         //選項初始化
         betRound[0].Init(0, 0, 0, "第一局", null);

@@ -155,16 +155,16 @@ public class Gamble_Set : MonoBehaviour
 	public void SendBet()
 	{
 		MainSetting.s_instance.SetLoading(true);
-		int betItemRoundId = 0;
+		int betItemRoundId = betData.betRound[0].id;
 
 		if(isRoundBet)
 		{
-			// This round id is read but not passed to BetSetNormal.
-			betItemRoundId = Panel_Game.s_instance.gameDetail.gambleMore.recordRound;
+			// The round picked in the more-bets panel (recordRound is one-based) is the one bet on.
+			betItemRoundId = betData.betRound[Panel_Game.s_instance.gameDetail.gambleMore.recordRound - 1].id;
 		}
 
 		// recordTeam is already one-based, while recordCoin indexes the coins list directly.
-		evviRixAPI.s_instance.BetSetNormal(betData.betRound[0].id , recordTeam , betChoices.coins[recordCoin].coins , SendBetResult );
+		evviRixAPI.s_instance.BetSetNormal(betItemRoundId , recordTeam , betChoices.coins[recordCoin].coins , SendBetResult );
 	}
 
 	public void SendBetResult( JSONObject result )

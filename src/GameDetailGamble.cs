@@ -21,10 +21,10 @@ public class GameDetailGamble : MonoBehaviour
 		btnMoreGamble
 			.OnClickAsObservable()
 			.Subscribe( _ => {
-				// The more-bets type is 3 by default and becomes 5 when the second item's
-				// betTypeNr is 8; this needs at least two items.
+				// The more-bets type is 3 by default and becomes 5 when there is a second item
+				// and its betTypeNr is 8.
 				int typeNr = 3;
-				if(GameBetData[1].betTypeNr == 8)
+				if(GameBetData.Count > 1 && GameBetData[1].betTypeNr == 8)
 				{
 					typeNr = 5;
 				}

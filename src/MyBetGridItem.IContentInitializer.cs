@@ -21,6 +21,27 @@ public class MyBetGridItem : MonoBehaviour
     public Button btnAddBet;
     public BetListData betData;
 
+    private void Start()
+    {
+        // Wired once, so a row set up again by its list still opens one dialog per click.
+        if (btnAddBet != null)
+        {
+            btnAddBet.OnClickAsObservable().Subscribe(_ =>
+            {
+                // When canBet is false the stake is already at the limit, and only a notice is
+                // shown.
+                if (!betData.canBet)
+                {
+                    DialogWindow.Instance.SubmitWindow("下注金额已为最高限额，无法继续加注", () => { });
+                    return;
+                }
+                Panel_Game.s_instance.gameDetail.gambleDetail.OpenAddBet(betData);
+
+            }).AddTo(btnAddBet.gameObject);
+
+        }
+    }
+
     public void Setup(BetListData _data)
     {
         betData = _data;
@@ -80,22 +101,6 @@ public class MyBetGridItem : MonoBehaviour
             string keyName = "team_" + betData.ChoiceText;
             string imgUrl = betData.imageUrl;
             SpriteManager.Instance.LoadImage(GlobalInfo.GetServerUrl() + imgUrl, keyName, ImageResult);
-        }
-        if (btnAddBet != null)
-        {
-            btnAddBet.OnClickAsObservable().Subscribe(_ =>
-            {
-                // When canBet is false the stake is already at the limit, and only a notice is
-                // shown.
-                if (!betData.canBet)
-                {
-                    DialogWindow.Instance.SubmitWindow("下注金额已为最高限额，无法继续加注", () => { });
-                    return;
-                }
-                Panel_Game.s_instance.gameDetail.gambleDetail.OpenAddBet(betData);
-
-            }).AddTo(btnAddBet.gameObject);
-
         }
     }
     public void ImageResult(Sprite result)

@@ -99,18 +99,27 @@ public class BetTests
         Assert.Contains(More + "betRound[2]/txtYN = 第三局", s);
         Assert.DoesNotContain(More + "betRound[3]", s);
         app.Run("click " + More + "betRound[1]/btnCheck");
-        app.Run("click " + More + "Container/Gamble_Check(Clone)[2]/btnCheck");
+        app.Run("click " + More + "Container/Gamble_Check(Clone)[1]/btnCheck");
         app.Run("click " + More + "btnSubmit");
-        Assert.Contains(Set + "topSet/txtTitle = 第三局获胜", app.Show());
+        Assert.Contains(Set + "topSet/txtTitle = 单局一血", app.Show());
         app.Run("click " + Set + "btnSubmit");
         app.Run(Ok);
         Assert.DoesNotContain(More, app.Show());
-        Assert.Contains(app.Server.State.Bets, b => b.User == 1 && b.BetItemDefId == 1013 && b.Coins == 100);
+        // the second item's second round
+        Assert.Contains(app.Server.State.Bets, b => b.User == 1 && b.BetItemDefId == 1015 && b.Coins == 100);
 
         app.Run("click " + D + "BtnBack");
         app.Run(Rows + "[1]/btnGamble");
         app.Run("click " + D + "gameDetailGamble/btnMoreGamble");
         Assert.Contains(More + "betRound[4]/txtYN = 第五局", app.Show());
+
+        // a match with a single bet item still opens more bets
+        app.Run("click " + More + "btnCancel");
+        app.Run("click " + D + "BtnBack");
+        app.Server.State.BetItems.RemoveAll(i => i.FennoliaId == "FN-1003" && i.BetTypeNr == 7);
+        app.Run(Rows + "[2]/btnGamble");
+        app.Run("click " + D + "gameDetailGamble/btnMoreGamble");
+        Assert.Contains(More + "betRound[2]/txtYN = 第三局", app.Show());
         Assert.Empty(app.Errors);
     }
 
@@ -130,7 +139,8 @@ public class BetTests
         Assert.DoesNotContain(D + "gambleAddBet/", s);
         app.Run(Ok);
 
-        app.Run("click " + Detail + "[1]/btnAddBet");
+        // rows set up again by the next page still open the panel once
+        Assert.Single(Regex.Matches(app.Run("click " + Detail + "[1]/btnAddBet"), "BET_GET_COINS="));
         s = app.Show();
         string add = D + "gambleAddBet/";
         Assert.Contains(add + "txtCoin = 20000", s);
