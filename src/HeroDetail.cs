@@ -19,10 +19,13 @@ public class HeroDetail : MonoBehaviour
 	public Text txtWin;
 	public Image imgHead;
 
+	HerosData nowData;
+
 	public void Setup(HerosData data , Sprite sp)
 	{
 		// Clear hides the image, so a stale portrait does not flash before the new one loads.
 		Clear();
+		nowData = data;
 		txtName.text = data.heroName;
 		txtKDA.text = data.kda.ToString();
 		txtKill.text = data.kill.ToString();
@@ -36,12 +39,12 @@ public class HeroDetail : MonoBehaviour
 		imgHead.sprite = sp;
 		imgHead.color = Color.white;
 		// Without a passed sprite, the image loads by URL with a cache id built from hero id and
-		// name, then fades in.
+		// name, then fades in unless another hero has been shown meanwhile.
 		if(sp == null)
 		{
 			imgHead.color = Color.clear;
             string id = "hero_" + data.heroId + "_" + data.heroName;
-            SpriteManager.Instance.LoadImage( GlobalInfo.GetServerUrl() + data.heroImageUrl, id, ImageResult);
+            SpriteManager.Instance.LoadImage( GlobalInfo.GetServerUrl() + data.heroImageUrl, id, result => { if (nowData == data) ImageResult(result); });
 		}
 		else
 		{
@@ -52,6 +55,8 @@ public class HeroDetail : MonoBehaviour
 
 	public void ImageResult(Sprite result)
 	{
+		// A failed load leaves the portrait blank.
+		if (result == null) return;
 		imgHead.sprite = result;
 		// The image fades in from clear over 0.3 seconds once the sprite arrives.
 		imgHead.DOColor(Color.white , 0.3f);

@@ -44,14 +44,14 @@ public class Panel_TeamDetail : MonoBehaviour
 		imgLeague = _imgLeague;
 		// Reopening the same team reuses the loaded data and skips all requests, only replaying
 		// the slide-in.
-		if (teamData != null && teamData.id == teamId)
+		if (teamData != null && teamData.id == teamId && teamData.name != null)
 		{
 			MainSetting.s_instance.SetMenu(value: false);
 			_Cut.OnAnimation(1, GetComponent<RectTransform>());
 			return;
 		}
-		// A new TeamData holding only the id stands until the response arrives, so a failed
-		// request leaves the cache keyed to this id.
+		// A new TeamData holding only the id (and no name) stands until the response arrives, so
+		// after a failed request the team is asked for again.
 		teamData = new TeamData();
 		teamData.id = teamId;
 		GameGetTeam();

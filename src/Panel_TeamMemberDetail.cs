@@ -87,9 +87,11 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 		MainSetting.s_instance.SetLoading(value: false);
 		MainSetting.s_instance.SetMenu(value: false);
 		_Cut.OnAnimation(1, GetComponent<RectTransform>());
-		// Assumes at least one hero; an empty response makes the index 0 read fail after the panel
-		// has already opened.
-		heroDetail.Setup(HerosDataList[0], null);
+		// The first hero is shown in the detail view; with no heroes the card stays cleared.
+		if (HerosDataList.Count > 0)
+		{
+			heroDetail.Setup(HerosDataList[0], null);
+		}
 	}
 
 	public void OnClose()

@@ -66,18 +66,18 @@ public class TeamMemberGridItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the match row, there is no null check, so a failed load assigns a null sprite and
-    /// still fades to white.
+    /// As in the match row, a failed load (a null sprite) leaves the image blank.
     /// </summary>
     public void ImageResult(Sprite result)
     {
+        if (result == null) return;
         imgPlayer.sprite = result;
         imgPlayer.DOColor(Color.white, 0.3f);
     }
 
     public void ImageTeamResult(Sprite result)
     {
-
+        if (result == null) return;
         imgTeam.sprite = result;
         imgTeam.DOColor(Color.white, 0.3f);
 

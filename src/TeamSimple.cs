@@ -49,7 +49,7 @@ public class TeamSimple : MonoBehaviour
     }
 
     /// <summary>
-    /// Empty URLs and failed textures end quietly and never call Callback.
+    /// Empty URLs, failed downloads and failed textures end quietly and never call Callback.
     /// </summary>
     IEnumerator ToLoadImage(string url, LoadImageCallback Callback)
     {
@@ -60,9 +60,9 @@ public class TeamSimple : MonoBehaviour
         wwwImage = new WWW(_URL);
         yield return wwwImage;
 
-        // This 4x4 texture is replaced immediately by the downloaded one.
-        Texture2D _texture = new Texture2D(4, 4);
-        _texture = wwwImage.texture;
+        if (!String.IsNullOrEmpty(wwwImage.error)) yield break;
+
+        Texture2D _texture = wwwImage.texture;
 
         if (_texture == null) yield break;
 

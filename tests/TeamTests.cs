@@ -71,6 +71,14 @@ public class TeamTests
         Assert.False(detail.moreInfo.activeSelf);
         app.Run("click " + P + "btnMoreInfo");
         Assert.True(detail.moreInfo.activeSelf);
+
+        // a player without heroes opens with an empty card
+        app.Run("click " + P + "BtnBack");
+        app.Server.State.Players.Find(p => p.Name == "Shadow").HeroStats.Clear();
+        app.Run("click " + T + "teamMember/scrollContent/TeamMemberGridItem(Clone)[1]/btnPlayerDetail");
+        s = app.Show();
+        Assert.Contains(P + "teamMemberItem/txtName = Shadow", s);
+        Assert.Contains(card + "Name = \n", s);
         Assert.Empty(app.Errors);
     }
 
@@ -89,5 +97,14 @@ public class TeamTests
         string s = app.Show();
         Assert.Contains(T + "teamSimple/txtTeamName = Dragon Lords", s);
         Assert.Contains("TeamMemberGridItem(Clone)[0]/txtName = Rook", s);
+
+        // a team whose request failed is asked for again when reopened
+        app.Run("click " + T + "BtnBack");
+        var countries = app.Server.State.Countries;
+        app.Server.State.Countries = null;
+        app.Run("click Panel_Game/gameDetail/nowGridItem/btnClickTeamL");
+        app.Server.State.Countries = countries;
+        Assert.Contains("GAME_GET_TEAM=", app.Run("click Panel_Game/gameDetail/nowGridItem/btnClickTeamL"));
+        Assert.Contains(T + "teamSimple/txtTeamName = Phoenix Gaming", app.Show());
     }
 }
