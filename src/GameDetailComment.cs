@@ -56,10 +56,10 @@ public class GameDetailComment : MonoBehaviour
 		if (keyboard != null)
 		{
 			// The keyboard is polled every GUI pass; it is nulled after submitting so the same
-			// text is not sent twice.
+			// text is not sent twice. A cancelled keyboard hands on no text.
 			if (keyboard.done)
 			{
-				textInput = keyboard.text;
+				textInput = keyboard.wasCanceled ? string.Empty : keyboard.text;
 				SubmitMessage ();
 				keyboard = null;
 			}

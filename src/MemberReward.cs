@@ -74,7 +74,9 @@ public class MemberReward : MonoBehaviour {
 		
 		MainSetting.s_instance.SetMenu(false);
 		
-		_Cut.OnAnimation (1,GetComponent<RectTransform> ());
+		// A reload of the open page (after a claim) does not slide it in again.
+		if (!MobileTopEscape.s_instance.nowTopPage.Contains(_Cut))
+			_Cut.OnAnimation (1,GetComponent<RectTransform> ());
 	}
 
 	public void RewardReceive(int rewardId){
@@ -89,9 +91,10 @@ public class MemberReward : MonoBehaviour {
 
 		NPBinding.UI.ShowToast("獎勵領取成功", eToastMessageLength.SHORT);
 
-		GetRewardList ();
-
+		// The list request shows loading again until the list is in.
 		MainSetting.s_instance.SetLoading(false);
+
+		GetRewardList ();
 	}
 
 	public void OnClose(){

@@ -49,8 +49,10 @@ public class MemberWallet : MonoBehaviour
         listScrollRect.RebuildContent();
         MainSetting.s_instance.SetLoading(false);
         MainSetting.s_instance.SetMenu(false);
-        // Mode 1 plays the opening cut, and mode 0 in OnClose plays the closing one.
-        _Cut.OnAnimation(1, GetComponent<RectTransform>());
+        // Mode 1 plays the opening cut, and mode 0 in OnClose plays the closing one; a reload of
+        // the open page (after a redemption) does not slide it in again.
+        if (!MobileTopEscape.s_instance.nowTopPage.Contains(_Cut))
+            _Cut.OnAnimation(1, GetComponent<RectTransform>());
     }
 
     public void OrderReceive(int productId)
@@ -68,12 +70,12 @@ public class MemberWallet : MonoBehaviour
     public void OrderReceiveResult(JSONObject result)
     {
         // User data is fetched again so the coin balance reflects the redemption, then the product
-        // list is reloaded.
+        // list is reloaded, with loading shown until it is in.
         string _token = DataCenter.s_instance.currectUser.userToken;
         evviRixAPI.s_instance.GetUser(_token, DataCenter.s_instance.GetUserDataResult);
 
-        GetOrderList();
         MainSetting.s_instance.SetLoading(false);
+        GetOrderList();
         NPBinding.UI.ShowToast("物品兌換成功", eToastMessageLength.SHORT);
     }
 

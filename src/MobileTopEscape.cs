@@ -19,7 +19,7 @@ public class MobileTopEscape : MonoBehaviour
     {
         s_instance = this;
     }
-    private void FixedUpdate()
+    private void Update()
     {
         // The key is ignored while loading, during the 0.5 s wait, and when the stack is empty.
         if (Input.GetKeyDown(KeyCode.Escape) && !MainSetting.s_instance._Loading.gameObject.activeSelf && !waitAni && nowTopPage.Count > 0)

@@ -44,6 +44,7 @@ public class NewsItem : MonoBehaviour
             if (DataCenter.s_instance._logintype == LoginType.Guest)
             {
                 DialogWindow.Instance.OpenLogin();
+                return;
             }
             OnSubscription();
         }).AddTo(btnFocus.gameObject);

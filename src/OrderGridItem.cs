@@ -16,17 +16,21 @@ public class OrderGridItem : MonoBehaviour
 
     private OrderData data;
 
-    public void Setup(OrderData _data)
+    private void Start()
     {
-        data = _data;
-        txtName.text = data.name;
-        txtCoin.text = data.coin.ToString();
-
+        // Wired once; a row set up again redeems its current data.
         btnReceive.OnClickAsObservable().Subscribe(_ =>
         {
             Panel_Member.s_instance.memberWallet.OrderReceive(data.Id);
 
         }).AddTo(gameObject);
+    }
+
+    public void Setup(OrderData _data)
+    {
+        data = _data;
+        txtName.text = data.name;
+        txtCoin.text = data.coin.ToString();
 
         if (imgHead != null)
         {

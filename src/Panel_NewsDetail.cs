@@ -61,7 +61,7 @@ public class Panel_NewsDetail : MonoBehaviour
         // An empty or cancelled text sends nothing; after posting the list is loaded again.
         if (keyboard != null && keyboard.done)
         {
-            string textInput = keyboard.text;
+            string textInput = keyboard.wasCanceled ? string.Empty : keyboard.text;
             keyboard = null;
             if (!string.IsNullOrEmpty(textInput))
             {

@@ -47,7 +47,7 @@ public class VideoComment : MonoBehaviour {
 		//像是檢測每個key有沒有按下哪個一樣，可以看使否有按下Done
 		if (keyboard != null && keyboard.done)
 		{
-			textInput = keyboard.text;
+			textInput = keyboard.wasCanceled ? string.Empty : keyboard.text;
 			//並且把鍵盤關掉
 			SubmitMessage();
 			keyboard = null;

@@ -46,6 +46,8 @@ namespace UnityEngine
 
         public string text { get; set; }
         public bool done { get; private set; }
+        /// <summary>Never true here: the player's keyboard is only closed by typing and submitting.</summary>
+        public bool wasCanceled => false;
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default)
         {
