@@ -74,9 +74,7 @@ public class MemberReward : MonoBehaviour {
 		
 		MainSetting.s_instance.SetMenu(false);
 		
-		// A reload of the open page (after a claim) does not slide it in again.
-		if (!MobileTopEscape.s_instance.nowTopPage.Contains(_Cut))
-			_Cut.OnAnimation (1,GetComponent<RectTransform> ());
+		_Cut.OnAnimation (1,GetComponent<RectTransform> ());
 	}
 
 	public void RewardReceive(int rewardId){

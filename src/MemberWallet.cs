@@ -49,10 +49,8 @@ public class MemberWallet : MonoBehaviour
         listScrollRect.RebuildContent();
         MainSetting.s_instance.SetLoading(false);
         MainSetting.s_instance.SetMenu(false);
-        // Mode 1 plays the opening cut, and mode 0 in OnClose plays the closing one; a reload of
-        // the open page (after a redemption) does not slide it in again.
-        if (!MobileTopEscape.s_instance.nowTopPage.Contains(_Cut))
-            _Cut.OnAnimation(1, GetComponent<RectTransform>());
+        // Mode 1 plays the opening cut, and mode 0 in OnClose plays the closing one.
+        _Cut.OnAnimation(1, GetComponent<RectTransform>());
     }
 
     public void OrderReceive(int productId)

@@ -43,9 +43,14 @@ public class MobileTopEscape : MonoBehaviour
         waitAni = false;
     }
 
+    /// <summary>
+    /// A page already open (slid in again when it reloads, as the wallet and rewards do) is not
+    /// listed twice, so one back key closes it.
+    /// </summary>
     public void SetNowTopPage(CutAnimation _cut)
     {
-        nowTopPage.Add(_cut);
+        if (!nowTopPage.Contains(_cut))
+            nowTopPage.Add(_cut);
     }
 
     /// <summary>
