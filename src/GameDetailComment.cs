@@ -15,10 +15,9 @@ public class GameDetailComment : MonoBehaviour
 	public ListScrollRect listScrollRect;
 	private TouchScreenKeyboard keyboard;
 	private string textInput = string.Empty;
-	public void Init()
+	private void Start()
 	{
-		gameObject.SetActive(true);
-
+		// Wired once here, so opening the tab again adds no second handler.
 		// Guests are sent to login instead of getting the keyboard.
 		leaveMessage.OnClickAsObservable()
 				.Subscribe( _ => {
@@ -32,7 +31,11 @@ public class GameDetailComment : MonoBehaviour
                     }
 				})
 				.AddTo( gameObject );
+	}
 
+	public void Init()
+	{
+		gameObject.SetActive(true);
 
 		GetMsgData();
 	}

@@ -13,9 +13,8 @@ public class VideoComment : MonoBehaviour {
 	private TouchScreenKeyboard keyboard;
 	private string textInput = string.Empty;
 
-	public void Init() {
-		gameObject.SetActive (true);
-
+	private void Start() {
+		// Wired once here, so opening the video again adds no second handler.
 		//檢查是否要回覆
 		leaveMessage.OnClickAsObservable().Subscribe(_ => {
 			// A login type of 0 opens the login dialog instead of the keyboard.
@@ -25,7 +24,11 @@ public class VideoComment : MonoBehaviour {
 				OnReplyButtonClicked();
 			}
 		}).AddTo(gameObject);
-			
+	}
+
+	public void Init() {
+		gameObject.SetActive (true);
+
 		//取得最新留言資料
 		GetMsgData();
 	}
