@@ -12,18 +12,18 @@ public class LeaguesSelectPanel : MonoBehaviour
 
 	public void Setup(List<LeaguesData> LeaguesDataList)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		// Grid items are built only on the first call, so later calls keep the old items and their
 		// selection state even if the passed list differs.
 		if (LeaguesGridItemList.Count <= 0)
 		{
 			foreach (LeaguesData leaguesData in LeaguesDataList)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(GridItemPrefab);
-				gameObject.transform.SetParent(scrollContent.transform, worldPositionStays: false);
-				LeaguesGridItem component = gameObject.GetComponent<LeaguesGridItem>();
-				component.Setup(leaguesData);
-				LeaguesGridItemList.Add(component);
+				GameObject go = Instantiate(GridItemPrefab);
+				go.transform.SetParent(scrollContent.transform, false);
+				LeaguesGridItem gridItem = go.GetComponent<LeaguesGridItem>();
+				gridItem.Setup(leaguesData);
+				LeaguesGridItemList.Add(gridItem);
 			}
 		}
 	}
@@ -41,6 +41,6 @@ public class LeaguesSelectPanel : MonoBehaviour
 			}
 		}
 		Panel_Game.s_instance.gameWatch.SelectTeamMatch(list);
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }

@@ -40,9 +40,9 @@ public class Panel_Game : MonoBehaviour
 
 	private void Start()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		// This subscription has no AddTo, so it is not tied to this object's lifetime.
-		BtnMyGame.OnClickAsObservable().Subscribe(delegate
+		BtnMyGame.OnClickAsObservable().Subscribe(_ =>
 		{
 			Debug.Log(DataCenter.s_instance._logintype);
 			// Guests get the login dialog instead of the subscribed-matches panel.
@@ -60,17 +60,17 @@ public class Panel_Game : MonoBehaviour
 
 	public void Init()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		BtnSwitch.SwitchTab(0);
 		// Each call adds new click subscriptions, so calling Init more than once makes each tab
 		// click call SwitchPage once per earlier Init.
 		foreach (ButtonSelectTab _tab in BtnSwitch.TabList)
 		{
-			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(delegate
+			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(_ =>
 			{
 				SwitchPage(_tab.Index);
 			})
-				.AddTo(base.gameObject);
+				.AddTo(gameObject);
 		}
 		SwitchPage(0);
 	}
@@ -83,18 +83,18 @@ public class Panel_Game : MonoBehaviour
 		switch (index)
 		{
 		case 0:
-			gameRank.gameObject.SetActive(value: false);
-			gameResult.gameObject.SetActive(value: false);
+			gameRank.gameObject.SetActive(false);
+			gameResult.gameObject.SetActive(false);
 			gameWatch.Init();
 			break;
 		case 1:
-			gameWatch.gameObject.SetActive(value: false);
-			gameRank.gameObject.SetActive(value: false);
+			gameWatch.gameObject.SetActive(false);
+			gameRank.gameObject.SetActive(false);
 			gameResult.Init();
 			break;
 		case 2:
-			gameWatch.gameObject.SetActive(value: false);
-			gameResult.gameObject.SetActive(value: false);
+			gameWatch.gameObject.SetActive(false);
+			gameResult.gameObject.SetActive(false);
 			gameRank.Init();
 			break;
 		}

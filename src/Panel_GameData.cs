@@ -13,15 +13,15 @@ public class Panel_GameData : MonoBehaviour
 
 	private void Start()
 	{
-		BtnBack.OnClickAsObservable().Subscribe(delegate
+		BtnBack.OnClickAsObservable().Subscribe(_ =>
 		{
 			OnClose();
-		}).AddTo(base.gameObject);
+		}).AddTo(gameObject);
 	}
 
 	public void Setup(TeamData data)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		// Titles and values are written by fixed index, so GameDataGridItemList must hold at least
 		// eight items in this order.
 		GameDataGridItemList[0].txtTitle.text = "首杀率";
@@ -50,7 +50,7 @@ public class Panel_GameData : MonoBehaviour
 				GameDataGridItemList[i].imgBg.color = Color.clear;
 			}
 		}
-		MainSetting.s_instance.SetMenu(value: false);
+		MainSetting.s_instance.SetMenu(false);
 		_Cut.OnAnimation(1, GetComponent<RectTransform>());
 	}
 

@@ -42,18 +42,18 @@ public class Panel_GameDetail : MonoBehaviour
 
 	private void Start()
 	{
-		BtnBack.OnClickAsObservable().Subscribe(delegate
+		BtnBack.OnClickAsObservable().Subscribe(_ =>
 		{
 			OnClose();
-			MainSetting.s_instance.SetMenu(value: true);
-		}).AddTo(base.gameObject);
+			MainSetting.s_instance.SetMenu(true);
+		}).AddTo(gameObject);
 		foreach (ButtonSelectTab _tab in BtnSwitch.TabList)
 		{
-			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(delegate
+			_tab.GetComponent<Button>().OnClickAsObservable().Subscribe(_ =>
 			{
 				SwitchPage(_tab.Index);
 			})
-				.AddTo(base.gameObject);
+				.AddTo(gameObject);
 		}
 	}
 
@@ -63,9 +63,9 @@ public class Panel_GameDetail : MonoBehaviour
 	/// </summary>
 	public void Init(TeamMatchData data, int page = 1)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		nowTeamMatch = data;
-		nowGridItem.Setup(nowTeamMatch, TeamItemType.SingleDetail, null);
+		nowGridItem.Setup(nowTeamMatch, TeamItemType.SingleDetail);
 		SwitchPage(page);
 		GameGetTeam();
 	}
@@ -109,7 +109,7 @@ public class Panel_GameDetail : MonoBehaviour
 
 	private void GetTeamMatches()
 	{
-		MainSetting.s_instance.SetLoading(value: true);
+		MainSetting.s_instance.SetLoading(true);
 		// Requests finished matches between this match's two teams, 20 per page, first page only.
 		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
 		allMatchesRequestData.onlyUpcoming = false;
@@ -133,7 +133,7 @@ public class Panel_GameDetail : MonoBehaviour
 		{
 			foreach (TeamMatchGridItem teamMatchGridItem in TeamMatchGridItemList)
 			{
-				UnityEngine.Object.Destroy(teamMatchGridItem.gameObject);
+				Destroy(teamMatchGridItem.gameObject);
 			}
 			TeamMatchGridItemList.Clear();
 			TeamMatchGridItemList = new List<TeamMatchGridItem>();
@@ -148,19 +148,19 @@ public class Panel_GameDetail : MonoBehaviour
 			}
 			foreach (TeamMatchData teamMatchData in TeamMatchDataList)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(GridItemPrefab);
-				gameObject.transform.SetParent(scrollContent.transform, worldPositionStays: false);
-				TeamMatchGridItem component = gameObject.GetComponent<TeamMatchGridItem>();
-				component.Setup(teamMatchData, TeamItemType.SimpleListA, null);
-				TeamMatchGridItemList.Add(component);
+				GameObject go = Instantiate(GridItemPrefab);
+				go.transform.SetParent(scrollContent.transform, false);
+				TeamMatchGridItem gridItem = go.GetComponent<TeamMatchGridItem>();
+				gridItem.Setup(teamMatchData, TeamItemType.SimpleListA);
+				TeamMatchGridItemList.Add(gridItem);
 			}
 		}
-		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetLoading(false);
 		// The slide-in runs only while the main menu is still shown, so an already open panel is
 		// not animated again when the tab changes.
 		if (MainSetting.s_instance._Menu.gameObject.activeSelf)
 		{
-			MainSetting.s_instance.SetMenu(value: false);
+			MainSetting.s_instance.SetMenu(false);
 			_Cut.OnAnimation(1, GetComponent<RectTransform>());
 		}
 	}
@@ -170,21 +170,21 @@ public class Panel_GameDetail : MonoBehaviour
 		BtnSwitch.SwitchTab(index);
 		// All three tabs are hidden first; each case then shows only the chosen one. Tab 0 and 2
 		// rely on their Init to activate themselves.
-		gameDetailGamble.gameObject.SetActive(value: false);
-		gameDetailRecord.gameObject.SetActive(value: false);
-		gameDetailComment.gameObject.SetActive(value: false);
+		gameDetailGamble.gameObject.SetActive(false);
+		gameDetailRecord.gameObject.SetActive(false);
+		gameDetailComment.gameObject.SetActive(false);
 		switch (index)
 		{
 		case 0:
 			gameDetailGamble.Init(nowTeamMatch);
 			if (MainSetting.s_instance._Menu.gameObject.activeSelf)
 			{
-				MainSetting.s_instance.SetMenu(value: false);
+				MainSetting.s_instance.SetMenu(false);
 				_Cut.OnAnimation(1, GetComponent<RectTransform>());
 			}
 			break;
 		case 1:
-			gameDetailRecord.gameObject.SetActive(value: true);
+			gameDetailRecord.gameObject.SetActive(true);
 			GetTeamMatches();
 			break;
 		case 2:

@@ -32,18 +32,18 @@ public class Panel_MyGame : MonoBehaviour
 
 	private void Start()
 	{
-		BtnBack.OnClickAsObservable().Subscribe(delegate
+		BtnBack.OnClickAsObservable().Subscribe(_ =>
 		{
 			OnClose();
-			MainSetting.s_instance.SetMenu(value: true);
-		}).AddTo(base.gameObject);
+			MainSetting.s_instance.SetMenu(true);
+		}).AddTo(gameObject);
 		// The panel starts hidden and is shown only through Init.
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	public void Init()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		string userToken = DataCenter.s_instance.currectUser.userToken;
 		evviRixAPI.s_instance.GetUser(userToken, DataCenter.s_instance.GetUserDataResult);
 		// Paging resets on every open: page 1 of at most 1 until the first response sets
@@ -52,7 +52,7 @@ public class Panel_MyGame : MonoBehaviour
 		totalPage = 1;
 		TeamMatchDataList = new List<TeamMatchData>();
 		GetTeamMatches();
-		MainSetting.s_instance.SetMenu(value: false);
+		MainSetting.s_instance.SetMenu(false);
 		_Cut.OnAnimation(1, GetComponent<RectTransform>());
 	}
 
@@ -61,7 +61,7 @@ public class Panel_MyGame : MonoBehaviour
 		// The filler is emptied before the request, so the list shows no rows while a page loads.
 		_Filler.TeamMatchDataList = new List<TeamMatchData>();
 		_Filler.itemCount = 0;
-		MainSetting.s_instance.SetLoading(value: true);
+		MainSetting.s_instance.SetLoading(true);
 		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
 		allMatchesRequestData.onlyUpcoming = false;
 		allMatchesRequestData.onlyFinished = false;
@@ -85,7 +85,7 @@ public class Panel_MyGame : MonoBehaviour
 		{
 			_Filler.InsertDataList(TeamMatchDataList);
 			listScrollRect.RefreshContent();
-			MainSetting.s_instance.SetLoading(value: false);
+			MainSetting.s_instance.SetLoading(false);
 			return;
 		}
 		totalPage = (int)result.GetField("totalPages").n;
@@ -98,7 +98,7 @@ public class Panel_MyGame : MonoBehaviour
 		}
 		_Filler.InsertDataList(TeamMatchDataList);
 		listScrollRect.RefreshContent();
-		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetLoading(false);
 	}
 
 	public void LoadNextPage()
@@ -113,7 +113,7 @@ public class Panel_MyGame : MonoBehaviour
 
 	public void SetData(UserData data)
 	{
-		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetLoading(false);
 		memberBasic.Init();
 	}
 

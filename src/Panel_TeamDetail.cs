@@ -27,26 +27,26 @@ public class Panel_TeamDetail : MonoBehaviour
 
 	private void Start()
 	{
-		BtnBack.OnClickAsObservable().Subscribe(delegate
+		BtnBack.OnClickAsObservable().Subscribe(_ =>
 		{
 			OnClose();
-		}).AddTo(base.gameObject);
-		BtnMoreDetail.OnClickAsObservable().Subscribe(delegate
+		}).AddTo(gameObject);
+		BtnMoreDetail.OnClickAsObservable().Subscribe(_ =>
 		{
 			Panel_Game.s_instance.gameData.Setup(teamData);
-		}).AddTo(base.gameObject);
+		}).AddTo(gameObject);
 	}
 
 	public void Init(int teamId, Sprite _imgTeam, Sprite _imgLeague)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		imgTeam = _imgTeam;
 		imgLeague = _imgLeague;
 		// Reopening the same team reuses the loaded data and skips all requests, only replaying
 		// the slide-in.
 		if (teamData != null && teamData.id == teamId && teamData.name != null)
 		{
-			MainSetting.s_instance.SetMenu(value: false);
+			MainSetting.s_instance.SetMenu(false);
 			_Cut.OnAnimation(1, GetComponent<RectTransform>());
 			return;
 		}
@@ -59,7 +59,7 @@ public class Panel_TeamDetail : MonoBehaviour
 
 	public void GameGetTeam()
 	{
-		MainSetting.s_instance.SetLoading(value: true);
+		MainSetting.s_instance.SetLoading(true);
 		TeamRequestData requestData = new TeamRequestData
 		{
 			teamId = teamData.id
@@ -97,7 +97,7 @@ public class Panel_TeamDetail : MonoBehaviour
 		teamSimple.Setup(teamData, imgTeam, imgLeague);
 		// Loading is cleared here while the player and match requests are still pending; the match
 		// callback clears it again and opens the panel.
-		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetLoading(false);
 		// Players and matches are requested in parallel; the panel slides in from the match
 		// callback whatever the order of replies.
 		GetPlayer();
@@ -164,8 +164,8 @@ public class Panel_TeamDetail : MonoBehaviour
 	private void GetTeamMatchesResult(JSONObject result)
 	{
 		teamVSRecord.Setup(DataCenter.s_instance.ParseTeamMatchesResult(result.GetField("data"), APIType.GAME_GET_ALL_MATCH));
-		MainSetting.s_instance.SetLoading(value: false);
-		MainSetting.s_instance.SetMenu(value: false);
+		MainSetting.s_instance.SetLoading(false);
+		MainSetting.s_instance.SetMenu(false);
 		_Cut.OnAnimation(1, GetComponent<RectTransform>());
 	}
 

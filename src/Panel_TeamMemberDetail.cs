@@ -28,20 +28,20 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 
 	private void Start()
 	{
-		BtnBack.OnClickAsObservable().Subscribe(delegate
+		BtnBack.OnClickAsObservable().Subscribe(_ =>
 		{
 			OnClose();
-		}).AddTo(base.gameObject);
-		btnMoreInfo.OnClickAsObservable().Subscribe(delegate
+		}).AddTo(gameObject);
+		btnMoreInfo.OnClickAsObservable().Subscribe(_ =>
 		{
-			moreInfo.SetActive(value: true);
-		}).AddTo(base.gameObject);
+			moreInfo.SetActive(true);
+		}).AddTo(gameObject);
 	}
 
 	public void Init(PlayerData data)
 	{
-		base.gameObject.SetActive(value: true);
-		moreInfo.SetActive(value: false);
+		gameObject.SetActive(true);
+		moreInfo.SetActive(false);
 		playerData = data;
 		teamMemberItem.Setup(playerData);
 		heroDetail.Clear();
@@ -52,7 +52,7 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 
 	public void GetPlayerHero()
 	{
-		MainSetting.s_instance.SetLoading(value: true);
+		MainSetting.s_instance.SetLoading(true);
 		// Passes the player id, null and page 1; only the first page of heroes is requested.
 		evviRixAPI.s_instance.GameGetPlayerHero(playerData.id, null, 1, GetPlayerHeroResult);
 	}
@@ -84,8 +84,8 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 		// The grid is filled from the whole list before the first hero is shown in the detail
 		// view.
 		heroGrid.Setup(HerosDataList);
-		MainSetting.s_instance.SetLoading(value: false);
-		MainSetting.s_instance.SetMenu(value: false);
+		MainSetting.s_instance.SetLoading(false);
+		MainSetting.s_instance.SetMenu(false);
 		_Cut.OnAnimation(1, GetComponent<RectTransform>());
 		// The first hero is shown in the detail view; with no heroes the card stays cleared.
 		if (HerosDataList.Count > 0)

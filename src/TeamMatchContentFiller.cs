@@ -24,7 +24,7 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 	{
 		if (obj == null)
 		{
-			obj = UnityEngine.Object.Instantiate(listItemPrefab);
+			obj = Instantiate(listItemPrefab);
 		}
 		TeamMatchGridItem component = obj.GetComponent<TeamMatchGridItem>();
 		// Each row after the first also receives the previous match, which the item can compare
@@ -89,7 +89,7 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 			itemCount = TeamMatchDataList.Count;
 			Panel_Game.s_instance.myGame.listScrollRect.RefreshContent();
 		}
-		MainSetting.s_instance.SetLoading(value: false);
+		MainSetting.s_instance.SetLoading(false);
 	}
 
 	public int GetItemType(int position)
