@@ -201,7 +201,6 @@ public class Gamble_More : MonoBehaviour
 
         // Changing rounds resets the choice to the first option.
         SelectChoice(0);
-        return;
     }
 
     //選擇選項

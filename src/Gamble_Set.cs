@@ -108,7 +108,7 @@ public class Gamble_Set : MonoBehaviour
 		int i = 0;
 		foreach (BetChoiceData data in betChoices.choices) 
 		{
-			GameObject temp = (GameObject)Instantiate (betTeamItem);
+			GameObject temp = Instantiate (betTeamItem);
 			temp.transform.SetParent (Container, false);
 			Gamble_Check script = temp.GetComponent<Gamble_Check> ();
 			script.index = i;
@@ -142,7 +142,7 @@ public class Gamble_Set : MonoBehaviour
 			Destroy (betStep2);
 		}
 
-		betStep2 = (GameObject)Instantiate (betStepItem);
+		betStep2 = Instantiate (betStepItem);
 		betStep2.transform.SetParent (Container, false);
 
 		MainSetting.s_instance.SetLoading( false );
@@ -199,7 +199,7 @@ public class Gamble_Set : MonoBehaviour
 		int i = 0;
 		foreach (BetCoinData data in betChoices.coins) 
 		{
-			GameObject temp = (GameObject)Instantiate (betCoinsItem);
+			GameObject temp = Instantiate (betCoinsItem);
 			temp.transform.SetParent (Container, false);
 			Gamble_Check script = temp.GetComponent<Gamble_Check> ();
 			script.index = i;

@@ -71,7 +71,7 @@ public class GameDetailGamble : MonoBehaviour
 			int i = 0;
 			foreach (BetData data in GameBetData) 
 			{
-				GameObject temp = (GameObject)Instantiate (betItemPrefab);
+				GameObject temp = Instantiate (betItemPrefab);
 				temp.transform.SetParent (Container, false);
 				GambleGameItem script = temp.GetComponent<GambleGameItem> ();
 				script.index = i;

@@ -15,7 +15,7 @@ public class GameMsgItemFiller : MonoBehaviour, IContentFiller {
 	public GameObject GetListItem(int index, int itemType,GameObject obj) {
 		if(obj == null)
 		{
-			obj = (GameObject)Instantiate (MessageItem);
+			obj = Instantiate (MessageItem);
 		}
 		NewsMsgItem script = obj.GetComponent<NewsMsgItem>();
 		script.Setup(NewsMsgDataList[index]);

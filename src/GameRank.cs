@@ -64,7 +64,7 @@ public class GameRank : MonoBehaviour
 		}
 
 		foreach (TeamData data in TeamDataList) {
-			GameObject temp = (GameObject)Instantiate (GridItemPrefab);
+			GameObject temp = Instantiate (GridItemPrefab);
 			temp.transform.SetParent (scrollContent.transform, false);
 			RankGridItem script = temp.GetComponent<RankGridItem> ();
 			script.Setup (data);

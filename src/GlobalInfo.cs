@@ -135,9 +135,8 @@ public class GlobalInfo : MonoBehaviour {
 		return Observable.FromCoroutine<string>((observer, cancellationToken) => GetWWWCore(www, observer, cancellationToken));
 	}
 
-	static IEnumerator GetWWWCore(WWW _www, IObserver<string> observer, CancellationToken cancellationToken)
+	static IEnumerator GetWWWCore(WWW www, IObserver<string> observer, CancellationToken cancellationToken)
 	{
-		WWW www = _www;
 		while (!www.isDone && !cancellationToken.IsCancellationRequested) {
 			yield return null;
 		}

@@ -24,7 +24,7 @@ public class HeroGrid : MonoBehaviour
 
 		// An empty list leaves the grid empty; a null list would throw here.
 		foreach (HerosData data in dataList) {
-			GameObject temp = (GameObject)Instantiate (GridItemPrefab);
+			GameObject temp = Instantiate (GridItemPrefab);
 			temp.transform.SetParent (scrollContent.transform, false);
 			HeroGridItem script = temp.GetComponent<HeroGridItem> ();
 			script.Setup (data);

@@ -21,7 +21,7 @@ public class LeaguesFiller : MonoBehaviour, IContentFiller {
 	public GameObject GetListItem(int index, int itemType,GameObject obj) {
 		if(obj == null)
 		{
-			obj = (GameObject)Instantiate (listItemPrefab);
+			obj = Instantiate (listItemPrefab);
 		}
 		return obj;
 	}
@@ -33,8 +33,7 @@ public class LeaguesFiller : MonoBehaviour, IContentFiller {
 		JSONObject dataObject = new JSONObject(data);
 		// Only the count is taken from the JSON; each entry becomes an empty LeaguesData.
 		foreach (JSONObject temp in dataObject.list) {
-			LeaguesData data2 = new LeaguesData();
-			LeaguesDataList.Add(data2);
+			LeaguesDataList.Add(new LeaguesData());
 		}
 
 		itemCount = LeaguesDataList.Count;

@@ -7,6 +7,6 @@ public class Nullable
     /// </summary>
     public static implicit operator bool(Nullable o)
     {
-        return !(o == null);
+        return o != null;
     }
 }

@@ -111,16 +111,15 @@ public class Panel_GameDetail : MonoBehaviour
 	{
 		MainSetting.s_instance.SetLoading(true);
 		// Requests finished matches between this match's two teams, 20 per page, first page only.
-		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
-		allMatchesRequestData.onlyUpcoming = false;
-		allMatchesRequestData.onlyFinished = true;
-		allMatchesRequestData.onlySubscribed = false;
-		allMatchesRequestData.matchResults = true;
-		allMatchesRequestData.direction = "1";
-		allMatchesRequestData.teamIdExact = false;
-		allMatchesRequestData.teamId = nowTeamMatch.teamId;
-		allMatchesRequestData.opTeamId = nowTeamMatch.opTeamId;
-		AllMatchesRequestData requestData = allMatchesRequestData;
+		AllMatchesRequestData requestData = new AllMatchesRequestData();
+		requestData.onlyUpcoming = false;
+		requestData.onlyFinished = true;
+		requestData.onlySubscribed = false;
+		requestData.matchResults = true;
+		requestData.direction = "1";
+		requestData.teamIdExact = false;
+		requestData.teamId = nowTeamMatch.teamId;
+		requestData.opTeamId = nowTeamMatch.opTeamId;
 		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
 	}
 

@@ -62,14 +62,13 @@ public class Panel_MyGame : MonoBehaviour
 		_Filler.TeamMatchDataList = new List<TeamMatchData>();
 		_Filler.itemCount = 0;
 		MainSetting.s_instance.SetLoading(true);
-		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
-		allMatchesRequestData.onlyUpcoming = false;
-		allMatchesRequestData.onlyFinished = false;
-		allMatchesRequestData.onlySubscribed = true;
-		allMatchesRequestData.matchResults = true;
-		allMatchesRequestData.direction = "1";
-		allMatchesRequestData.teamIdExact = false;
-		AllMatchesRequestData requestData = allMatchesRequestData;
+		AllMatchesRequestData requestData = new AllMatchesRequestData();
+		requestData.onlyUpcoming = false;
+		requestData.onlyFinished = false;
+		requestData.onlySubscribed = true;
+		requestData.matchResults = true;
+		requestData.direction = "1";
+		requestData.teamIdExact = false;
 		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, nowPage, GetTeamMatchesResult);
 	}
 

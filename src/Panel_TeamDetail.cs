@@ -149,15 +149,14 @@ public class Panel_TeamDetail : MonoBehaviour
 	public void GetTeamMatch()
 	{
 		// Requests this team's finished matches with an exact team id, 20 on the first page only.
-		AllMatchesRequestData allMatchesRequestData = new AllMatchesRequestData();
-		allMatchesRequestData.onlyUpcoming = false;
-		allMatchesRequestData.onlyFinished = true;
-		allMatchesRequestData.onlySubscribed = false;
-		allMatchesRequestData.matchResults = false;
-		allMatchesRequestData.direction = "0";
-		allMatchesRequestData.teamIdExact = true;
-		allMatchesRequestData.teamId = teamData.id;
-		AllMatchesRequestData requestData = allMatchesRequestData;
+		AllMatchesRequestData requestData = new AllMatchesRequestData();
+		requestData.onlyUpcoming = false;
+		requestData.onlyFinished = true;
+		requestData.onlySubscribed = false;
+		requestData.matchResults = false;
+		requestData.direction = "0";
+		requestData.teamIdExact = true;
+		requestData.teamId = teamData.id;
 		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
 	}
 

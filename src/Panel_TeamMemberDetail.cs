@@ -101,8 +101,7 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 
 	public void SetBars()
 	{
-		Image[] array = imgBars;
-		foreach (Image image in array)
+		foreach (Image image in imgBars)
 		{
 			image.transform.localScale = Vector3.one;
 			// Each bar ends at a random Y scale between 6 and 24, reached in one second after

@@ -31,7 +31,7 @@ public class SceneVideo : MonoBehaviour {
 	}
 
 	private IEnumerator LoadResources() {
-		GameObject objLoading = (GameObject)Instantiate (_objLoading);
+		GameObject objLoading = Instantiate (_objLoading);
 		objLoading.transform.SetParent (_MainContainer.transform, false);
 		_Loading = objLoading.GetComponent<Panel_Loading> ();
 		// Registered on the shared setting so other panels can toggle this overlay through

@@ -27,7 +27,7 @@ public class TeamMember : MonoBehaviour
 
         foreach (PlayerData data in dataList)
         {
-            GameObject go = Instantiate(GridItemPrefab) as GameObject;
+            GameObject go = Instantiate(GridItemPrefab);
             go.transform.SetParent(scrollContent.transform, false);
 
             TeamMemberGridItem gridItem = go.GetComponent<TeamMemberGridItem>();

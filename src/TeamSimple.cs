@@ -55,9 +55,7 @@ public class TeamSimple : MonoBehaviour
     {
         if (String.IsNullOrEmpty(url)) yield break;
 
-        WWW wwwImage = null;
-        string _URL = url;
-        wwwImage = new WWW(_URL);
+        WWW wwwImage = new WWW(url);
         yield return wwwImage;
 
         if (!String.IsNullOrEmpty(wwwImage.error)) yield break;

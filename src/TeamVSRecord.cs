@@ -28,7 +28,7 @@ public class TeamVSRecord : MonoBehaviour
 
         foreach (TeamMatchData data in dataList)
         {
-            GameObject go = Instantiate(GridItemPrefab) as GameObject;
+            GameObject go = Instantiate(GridItemPrefab);
             go.transform.SetParent(scrollContent.transform, false);
 
             TeamMatchGridItem gridItem = go.GetComponent<TeamMatchGridItem>();

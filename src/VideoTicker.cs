@@ -51,18 +51,17 @@ public class VideoTicker : MonoBehaviour {
 	}
 
 	public void SetTicker(List<VideoData> _list) {
-		List<VideoData> _data = _list;
 		imgDot = new List<Image> ();
 
 		int count = 0;
-		foreach (VideoData _info in _data) {
-			GameObject _tickerObj = (GameObject)Instantiate (_TickerItem);
+		foreach (VideoData _info in _list) {
+			GameObject _tickerObj = Instantiate (_TickerItem);
 			_tickerObj.transform.SetParent (_TickerContainer , false);
 			VideoTickerItem _ticker = _tickerObj.GetComponent<VideoTickerItem> ();
 			_ticker.index = count;
 			_ticker.Setup (_info);
 
-			GameObject _dotObj = (GameObject)Instantiate (_DotItem);
+			GameObject _dotObj = Instantiate (_DotItem);
 			_dotObj.transform.SetParent (_DotContainer , false);
 			imgDot.Add (_dotObj.GetComponent<Image> ());
 
@@ -73,7 +72,7 @@ public class VideoTicker : MonoBehaviour {
 
 		// Set after SetDot(0), so that call still sees the old count; index 0 stays valid either
 		// way.
-		TickerCount = _data.Count;
+		TickerCount = _list.Count;
 	}
 
 	public void SetDot(int index) {
