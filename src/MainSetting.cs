@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class MainSetting : MonoBehaviour {
 
-	public static int nowScene = 4; //Login
+	public static int nowScene = (int)Page.login;
 
 	public static MainSetting s_instance;
 	public Panel_Loading _Loading;
@@ -45,15 +45,15 @@ public class MainSetting : MonoBehaviour {
 
 		case Page.game:
 			SceneManager.LoadScene ("SceneGame");
-			_Menu.Init (0);
+			_Menu.Init ((int)Page.game);
 			break;
 		case Page.video:
 			SceneManager.LoadScene ("SceneVideo");
-			_Menu.Init (1);
+			_Menu.Init ((int)Page.video);
 			break;
 		case Page.news:
 			SceneManager.LoadScene ("SceneNews");
-			_Menu.Init (2);
+			_Menu.Init ((int)Page.news);
 			break;
 		case Page.member:
 			if (DataCenter.s_instance._logintype == LoginType.Guest) {
@@ -61,7 +61,7 @@ public class MainSetting : MonoBehaviour {
 				return;
 			}
 			SceneManager.LoadScene ("SceneMember");
-			_Menu.Init (3);
+			_Menu.Init ((int)Page.member);
 			break;
 		case Page.login:
 			SceneManager.LoadScene ("SceneLogin");

@@ -63,10 +63,10 @@ public class Panel_Member : MonoBehaviour
         }).AddTo(gameObject);
         btnLogout.OnClickAsObservable().Subscribe(_ =>
         {
-            // User data is cleared before switching to page 4, so that page starts without a
+            // User data is cleared before switching to the login page, so it starts without a
             // logged-in user.
             DataCenter.s_instance.UserClear();
-            MainSetting.s_instance.SwitchPage(4);
+            MainSetting.s_instance.SwitchPage((int)Page.login);
         }).AddTo(gameObject);
         btnMyBet.OnClickAsObservable().Subscribe(_ =>
         {

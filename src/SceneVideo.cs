@@ -26,7 +26,7 @@ public class SceneVideo : MonoBehaviour {
 
 			_Video.Init();
 
-			_Menu.Init(1);
+			_Menu.Init((int)Page.video);
 		});
 	}
 

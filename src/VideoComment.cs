@@ -17,8 +17,8 @@ public class VideoComment : MonoBehaviour {
 		// Wired once here, so opening the video again adds no second handler.
 		//檢查是否要回覆
 		leaveMessage.OnClickAsObservable().Subscribe(_ => {
-			// A login type of 0 opens the login dialog instead of the keyboard.
-			if((int)DataCenter.s_instance._logintype == 0){
+			// A guest gets the login dialog instead of the keyboard.
+			if(DataCenter.s_instance._logintype == LoginType.Guest){
 				DialogWindow.Instance.OpenLogin();
 			}else{
 				OnReplyButtonClicked();

@@ -57,7 +57,7 @@ public sealed class AppHarness : IDisposable
         foreach (Type type in typeof(MainSetting).Assembly.GetTypes().Where(t => !t.IsDefined(typeof(CompilerGeneratedAttribute), false) && !t.ContainsGenericParameters))
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        MainSetting.nowScene = 4;
+        MainSetting.nowScene = (int)Page.login;
         GlobalInfo.vPushToken = string.Empty;
         GlobalInfo.sessionToken = string.Empty;
         DataCenter.BuildVersion = string.Empty;
