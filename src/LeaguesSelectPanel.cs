@@ -32,15 +32,15 @@ public class LeaguesSelectPanel : MonoBehaviour
 	{
 		// Collects the codes of every selected league; an empty list is still passed on when
 		// nothing is selected.
-		List<string> list = new List<string>();
+		List<string> codes = new List<string>();
 		foreach (LeaguesGridItem leaguesGridItem in LeaguesGridItemList)
 		{
 			if (leaguesGridItem.onSelected)
 			{
-				list.Add(leaguesGridItem.leaguesData.code);
+				codes.Add(leaguesGridItem.leaguesData.code);
 			}
 		}
-		Panel_Game.s_instance.gameWatch.SelectTeamMatch(list);
+		Panel_Game.s_instance.gameWatch.SelectTeamMatch(codes);
 		gameObject.SetActive(false);
 	}
 }

@@ -94,17 +94,17 @@ public class Panel_GameDetail : MonoBehaviour
 
 	public void GetTeamResult(string result)
 	{
-		JSONObject jSONObject = new JSONObject(result);
+		JSONObject teams = new JSONObject(result);
 		// Only the first element of the response array is read.
-		gameDetailRecord.TeamTitle.text = jSONObject[0].GetField("name").str;
-		gameDetailRecord.TeamMemo.text = jSONObject[0].GetField("description").str;
+		gameDetailRecord.TeamTitle.text = teams[0].GetField("name").str;
+		gameDetailRecord.TeamMemo.text = teams[0].GetField("description").str;
 	}
 
 	public void GetTeamResult2(string result)
 	{
-		JSONObject jSONObject = new JSONObject(result);
-		gameDetailRecord.TeamTitle2.text = jSONObject[0].GetField("name").str;
-		gameDetailRecord.TeamMemo2.text = jSONObject[0].GetField("description").str;
+		JSONObject teams = new JSONObject(result);
+		gameDetailRecord.TeamTitle2.text = teams[0].GetField("name").str;
+		gameDetailRecord.TeamMemo2.text = teams[0].GetField("description").str;
 	}
 
 	private void GetTeamMatches()

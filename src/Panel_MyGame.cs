@@ -77,10 +77,10 @@ public class Panel_MyGame : MonoBehaviour
 		// nowPage advances even when the page is empty, so LoadNextPage stops once nowPage passes
 		// totalPage.
 		nowPage++;
-		JSONObject field = result.GetField("data");
+		JSONObject data = result.GetField("data");
 		// An empty array, or a first entry without startDate, is taken as an empty page: the list
 		// is refreshed with what was already loaded and totalPage is left unchanged.
-		if (field.list.Count == 0 || field[0].GetField("startDate") == null)
+		if (data.list.Count == 0 || data[0].GetField("startDate") == null)
 		{
 			_Filler.InsertDataList(TeamMatchDataList);
 			listScrollRect.RefreshContent();
@@ -88,10 +88,10 @@ public class Panel_MyGame : MonoBehaviour
 			return;
 		}
 		totalPage = (int)result.GetField("totalPages").n;
-		List<TeamMatchData> list = DataCenter.s_instance.ParseTeamMatchesResult(field, APIType.GAME_GET_ALL_MATCH);
+		List<TeamMatchData> matches = DataCenter.s_instance.ParseTeamMatchesResult(data, APIType.GAME_GET_ALL_MATCH);
 		// Each page's matches are added to the running list, and the filler is handed the whole
 		// list again, so rows accumulate across pages.
-		foreach (TeamMatchData item in list)
+		foreach (TeamMatchData item in matches)
 		{
 			TeamMatchDataList.Add(item);
 		}
@@ -125,12 +125,12 @@ public class Panel_MyGame : MonoBehaviour
 	{
 		// Values are random: with 50 bets and 20 wins the loss text shows 30. Since the win range
 		// can exceed the bet range, the loss text can be negative.
-		int num = Random.Range(100, 9999);
-		coin.text = "金幣：" + num;
-		int num2 = Random.Range(9, 99);
-		gamble.text = "投注：" + num2;
-		int num3 = Random.Range(5, 45);
-		win.text = "贏場：" + num3;
-		loss.text = "輸場：" + (num2 - num3);
+		int coins = Random.Range(100, 9999);
+		coin.text = "金幣：" + coins;
+		int bets = Random.Range(9, 99);
+		gamble.text = "投注：" + bets;
+		int wins = Random.Range(5, 45);
+		win.text = "贏場：" + wins;
+		loss.text = "輸場：" + (bets - wins);
 	}
 }

@@ -69,31 +69,31 @@ public class Panel_TeamDetail : MonoBehaviour
 
 	public void GetTeamResult(string result)
 	{
-		JSONObject jSONObject = new JSONObject(result);
+		JSONObject teams = new JSONObject(result);
 		// Every field is read with GetField on the first element; a field absent from the response
 		// makes the read fail.
 		teamData = new TeamData();
-		teamData.id = (int)jSONObject[0].GetField("id").n;
-		teamData.leagueId = (int)jSONObject[0].GetField("leagueId").n;
-		teamData.leagueName = jSONObject[0].GetField("leagueName").str;
-		teamData.code = jSONObject[0].GetField("code").str;
-		teamData.name = jSONObject[0].GetField("name").str;
-		teamData.countryId = (int)jSONObject[0].GetField("countryId").n;
-		teamData.countryName = jSONObject[0].GetField("countryName").str;
-		teamData.countryFlagUrl = jSONObject[0].GetField("countryFlagUrl").str;
-		teamData.globalRanking = (int)jSONObject[0].GetField("globalRanking").n;
-		teamData.regionRanking = (int)jSONObject[0].GetField("regionRanking").n;
-		teamData.lastWins = (int)jSONObject[0].GetField("lastWins").n;
-		teamData.lastLoss = (int)jSONObject[0].GetField("lastLoss").n;
-		teamData.winLoss = (float)jSONObject[0].GetField("winLoss").n;
-		teamData.firstBlood = (float)jSONObject[0].GetField("fb").n;
-		teamData.firstTurrent = (float)jSONObject[0].GetField("ft").n;
-		teamData.firstDragon = (float)jSONObject[0].GetField("fd").n;
-		teamData.firstBaron = (float)jSONObject[0].GetField("fbaron").n;
-		teamData.firstHerald = (float)jSONObject[0].GetField("fh").n;
-		teamData.towerDiff = (float)jSONObject[0].GetField("towerDiffAt20").n;
-		teamData.dragonDiff = (float)jSONObject[0].GetField("dragonAt20").n;
-		teamData.goldDiff = (float)jSONObject[0].GetField("goldDiffAt25").n;
+		teamData.id = (int)teams[0].GetField("id").n;
+		teamData.leagueId = (int)teams[0].GetField("leagueId").n;
+		teamData.leagueName = teams[0].GetField("leagueName").str;
+		teamData.code = teams[0].GetField("code").str;
+		teamData.name = teams[0].GetField("name").str;
+		teamData.countryId = (int)teams[0].GetField("countryId").n;
+		teamData.countryName = teams[0].GetField("countryName").str;
+		teamData.countryFlagUrl = teams[0].GetField("countryFlagUrl").str;
+		teamData.globalRanking = (int)teams[0].GetField("globalRanking").n;
+		teamData.regionRanking = (int)teams[0].GetField("regionRanking").n;
+		teamData.lastWins = (int)teams[0].GetField("lastWins").n;
+		teamData.lastLoss = (int)teams[0].GetField("lastLoss").n;
+		teamData.winLoss = (float)teams[0].GetField("winLoss").n;
+		teamData.firstBlood = (float)teams[0].GetField("fb").n;
+		teamData.firstTurrent = (float)teams[0].GetField("ft").n;
+		teamData.firstDragon = (float)teams[0].GetField("fd").n;
+		teamData.firstBaron = (float)teams[0].GetField("fbaron").n;
+		teamData.firstHerald = (float)teams[0].GetField("fh").n;
+		teamData.towerDiff = (float)teams[0].GetField("towerDiffAt20").n;
+		teamData.dragonDiff = (float)teams[0].GetField("dragonAt20").n;
+		teamData.goldDiff = (float)teams[0].GetField("goldDiffAt25").n;
 		teamSimple.Setup(teamData, imgTeam, imgLeague);
 		// Loading is cleared here while the player and match requests are still pending; the match
 		// callback clears it again and opens the panel.
@@ -117,30 +117,30 @@ public class Panel_TeamDetail : MonoBehaviour
 	{
 		// The list is replaced, not appended, so each team shows only its own players.
 		PlayerDataList = new List<PlayerData>();
-		JSONObject jSONObject = new JSONObject(result);
-		foreach (JSONObject list in jSONObject.list)
+		JSONObject players = new JSONObject(result);
+		foreach (JSONObject player in players.list)
 		{
 			PlayerData playerData = new PlayerData();
-			playerData.id = (int)list.GetField("id").n;
-			playerData.playerName = list.GetField("playerName").str;
-			playerData.playerImageUrl = list.GetField("playerImageUrl").str;
-			playerData.roleId = (int)list.GetField("roleId").n;
-			playerData.roleName = list.GetField("roleName").str;
-			playerData.roleNameEn = list.GetField("roleNameEn").str;
-			playerData.leagueId = (int)list.GetField("leagueId").n;
-			playerData.leagueName = list.GetField("leagueName").str;
-			playerData.countryId = (int)list.GetField("countryId").n;
-			playerData.countryName = list.GetField("countryName").str;
-			playerData.countryFlagUrl = list.GetField("countryFlagUrl").str;
-			playerData.teamId = (int)list.GetField("teamId").n;
-			playerData.teamName = list.GetField("teamName").str;
-			playerData.teamLogoUrl = list.GetField("teamLogoUrl").str;
-			playerData.globalRanking = (int)list.GetField("globalRanking").n;
-			playerData.regionRanking = (int)list.GetField("regionRanking").n;
-			playerData.winLoss = (float)list.GetField("winLoss").n;
-			playerData.avgKillParticipation = (float)list.GetField("avgKillParticipation").n;
-			playerData.cs15Min = (float)list.GetField("cs15Min").n;
-			playerData.carry = (float)list.GetField("carry").n;
+			playerData.id = (int)player.GetField("id").n;
+			playerData.playerName = player.GetField("playerName").str;
+			playerData.playerImageUrl = player.GetField("playerImageUrl").str;
+			playerData.roleId = (int)player.GetField("roleId").n;
+			playerData.roleName = player.GetField("roleName").str;
+			playerData.roleNameEn = player.GetField("roleNameEn").str;
+			playerData.leagueId = (int)player.GetField("leagueId").n;
+			playerData.leagueName = player.GetField("leagueName").str;
+			playerData.countryId = (int)player.GetField("countryId").n;
+			playerData.countryName = player.GetField("countryName").str;
+			playerData.countryFlagUrl = player.GetField("countryFlagUrl").str;
+			playerData.teamId = (int)player.GetField("teamId").n;
+			playerData.teamName = player.GetField("teamName").str;
+			playerData.teamLogoUrl = player.GetField("teamLogoUrl").str;
+			playerData.globalRanking = (int)player.GetField("globalRanking").n;
+			playerData.regionRanking = (int)player.GetField("regionRanking").n;
+			playerData.winLoss = (float)player.GetField("winLoss").n;
+			playerData.avgKillParticipation = (float)player.GetField("avgKillParticipation").n;
+			playerData.cs15Min = (float)player.GetField("cs15Min").n;
+			playerData.carry = (float)player.GetField("carry").n;
 			PlayerDataList.Add(playerData);
 		}
 		teamMember.Setup(PlayerDataList);

@@ -60,25 +60,25 @@ public class Panel_TeamMemberDetail : MonoBehaviour
 	public void GetPlayerHeroResult(string result)
 	{
 		HerosDataList = new List<HerosData>();
-		JSONObject jSONObject = new JSONObject(result);
-		foreach (JSONObject list in jSONObject.list)
+		JSONObject heroes = new JSONObject(result);
+		foreach (JSONObject hero in heroes.list)
 		{
 			HerosData herosData = new HerosData();
-			herosData.playerId = (int)list.GetField("playerId").n;
-			herosData.playerName = list.GetField("playerName").str;
-			herosData.heroId = (int)list.GetField("heroId").n;
-			herosData.heroName = list.GetField("heroName").str;
-			herosData.heroImageUrl = list.GetField("heroImageUrl").str;
-			herosData.usageCount = (int)list.GetField("usageCount").n;
-			herosData.winRate = (float)list.GetField("winRate").n;
-			herosData.kda = (float)list.GetField("kda").n;
-			herosData.kill = (int)list.GetField("kill").n;
-			herosData.death = (int)list.GetField("death").n;
-			herosData.assist = (int)list.GetField("assist").n;
-			herosData.cs15Min = (float)list.GetField("cs15Min").n;
-			herosData.carry = (float)list.GetField("carry").n;
-			herosData.troll = (float)list.GetField("troll").n;
-			herosData.feed = (float)list.GetField("feed").n;
+			herosData.playerId = (int)hero.GetField("playerId").n;
+			herosData.playerName = hero.GetField("playerName").str;
+			herosData.heroId = (int)hero.GetField("heroId").n;
+			herosData.heroName = hero.GetField("heroName").str;
+			herosData.heroImageUrl = hero.GetField("heroImageUrl").str;
+			herosData.usageCount = (int)hero.GetField("usageCount").n;
+			herosData.winRate = (float)hero.GetField("winRate").n;
+			herosData.kda = (float)hero.GetField("kda").n;
+			herosData.kill = (int)hero.GetField("kill").n;
+			herosData.death = (int)hero.GetField("death").n;
+			herosData.assist = (int)hero.GetField("assist").n;
+			herosData.cs15Min = (float)hero.GetField("cs15Min").n;
+			herosData.carry = (float)hero.GetField("carry").n;
+			herosData.troll = (float)hero.GetField("troll").n;
+			herosData.feed = (float)hero.GetField("feed").n;
 			HerosDataList.Add(herosData);
 		}
 		// The grid is filled from the whole list before the first hero is shown in the detail

@@ -26,16 +26,16 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 		{
 			obj = Instantiate(listItemPrefab);
 		}
-		TeamMatchGridItem component = obj.GetComponent<TeamMatchGridItem>();
+		TeamMatchGridItem item = obj.GetComponent<TeamMatchGridItem>();
 		// Each row after the first also receives the previous match, which the item can compare
 		// against; row 0 has none.
 		if (index != 0)
 		{
-			component.Setup(TeamMatchDataList[index], teamItemType, TeamMatchDataList[index - 1]);
+			item.Setup(TeamMatchDataList[index], teamItemType, TeamMatchDataList[index - 1]);
 		}
 		else
 		{
-			component.Setup(TeamMatchDataList[index], teamItemType, null);
+			item.Setup(TeamMatchDataList[index], teamItemType);
 		}
 		return obj;
 	}
@@ -55,21 +55,21 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 	{
 		// The placeholder stays empty unless a subscription is turned off, so Remove then finds
 		// nothing.
-		TeamMatchData teamMatchData = new TeamMatchData();
-		foreach (TeamMatchData teamMatchData2 in TeamMatchDataList)
+		TeamMatchData unsubscribedMatch = new TeamMatchData();
+		foreach (TeamMatchData match in TeamMatchDataList)
 		{
-			if (teamMatchData2.fennoliaId == fennoliaId)
+			if (match.fennoliaId == fennoliaId)
 			{
 				// Toggles the subscription flag on every match with this id; only a match being
 				// unsubscribed is remembered for removal.
-				if (!teamMatchData2.onSubscription)
+				if (!match.onSubscription)
 				{
-					teamMatchData2.onSubscription = true;
+					match.onSubscription = true;
 				}
 				else
 				{
-					teamMatchData2.onSubscription = false;
-					teamMatchData = teamMatchData2;
+					match.onSubscription = false;
+					unsubscribedMatch = match;
 				}
 			}
 		}
@@ -85,7 +85,7 @@ public class TeamMatchContentFiller : MonoBehaviour, IContentFiller
 		{
 			// In the subscribed list an unsubscribed match is taken out and the count updated
 			// before the list is redrawn.
-			TeamMatchDataList.Remove(teamMatchData);
+			TeamMatchDataList.Remove(unsubscribedMatch);
 			itemCount = TeamMatchDataList.Count;
 			Panel_Game.s_instance.myGame.listScrollRect.RefreshContent();
 		}
