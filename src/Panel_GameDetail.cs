@@ -120,7 +120,7 @@ public class Panel_GameDetail : MonoBehaviour
 		requestData.teamIdExact = false;
 		requestData.teamId = nowTeamMatch.teamId;
 		requestData.opTeamId = nowTeamMatch.opTeamId;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, true, 1, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)

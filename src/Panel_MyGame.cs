@@ -69,7 +69,7 @@ public class Panel_MyGame : MonoBehaviour
 		requestData.matchResults = true;
 		requestData.direction = "1";
 		requestData.teamIdExact = false;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, nowPage, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, true, nowPage, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)

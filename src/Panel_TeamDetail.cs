@@ -157,7 +157,7 @@ public class Panel_TeamDetail : MonoBehaviour
 		requestData.direction = "0";
 		requestData.teamIdExact = true;
 		requestData.teamId = teamData.id;
-		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, paging: true, 1, GetTeamMatchesResult);
+		evviRixAPI.s_instance.GameGetAllMatches(requestData, 20, true, 1, GetTeamMatchesResult);
 	}
 
 	private void GetTeamMatchesResult(JSONObject result)
